@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+
+
+namespace ValroNia.Modules.DependencyService
+{
+    public interface IScreenshot
+    {
+        Task<byte[]> CaptureScreen();
+    }
+}
