@@ -4,7 +4,6 @@ using ValroNia.Modules.ScreenGenFunctions;
 using BrilelinVideo;
 using Xamarin;
 using Xamarin.Forms;
-using ValroNia.Modules.InterfaceDefs;
 
 namespace ValroNia.Pages
 {

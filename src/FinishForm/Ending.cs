@@ -1,6 +1,7 @@
 using System;
 using ValroNia.Modules.BRILELINControls;
 using ValroNia.Modules.ScreenGenFunctions;
+using ValroNia.Modules.DaldeNexfunctons;
 using Xamarin.Forms;
 
 namespace ValroNia.Pages

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using ValroNia.Modules;
 using ValroNia.Modules.ScreenGenFunctions;
 using ValroNia.Modules.DaldeNexfunctons;
-using ValroNia.Modules.BRILELIN_Controls;
 using Syncfusion.SfBusyIndicator.XForms;
 using Xamarin.Forms;
 

@@ -73,7 +73,7 @@ namespace ValroNia.Modules.BRILELINControls
         
         public BrilelinListPage()
         {
-            On<iOS>().SetUseSafeArea(true);
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
             NavigationPage.SetHasNavigationBar(this, false);
 
         }

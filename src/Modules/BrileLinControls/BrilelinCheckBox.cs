@@ -1,4 +1,3 @@
-using ValroNia.Data.Entity;
 using ValroNia.Modules.ScreenGenFunctions;
 using Newtonsoft.Json;
 using System;

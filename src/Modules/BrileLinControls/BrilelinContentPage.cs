@@ -28,7 +28,7 @@ namespace ValroNia.Modules.BRILELINControls
         /// </summary>
         public BrilelinContentPage()
         {
-            Page.SetUseSafeArea(this.On<Xamarin.Forms.PlatformConfiguration.iOS>(), true);
+            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(this.On<Xamarin.Forms.PlatformConfiguration.iOS>(), true);
             InitializeComponent();
 
 

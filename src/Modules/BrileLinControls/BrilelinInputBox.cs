@@ -160,6 +160,14 @@ namespace ValroNia.Modules.BRILELINControls
             _MainPageGrid.Children.Add(p_BackGroundgrid);
 
         }
+        // lets BrilelinEntry use the mask handling of the box on its own entry
+        internal void BrilelinMaskEntry(Entry p_entry)
+        {
+            _entry = p_entry;
+            _entry.TextChanged += BrilelinEntryTextChange;
+            _entry.Focused += BrilelinFocusInBox;
+            _entry.Unfocused += BrilelinNotFocusInBox;
+        }
         public BrilelinInputBoxIcons BrilelinIcon
         {
             get { return _boxIcon; }

@@ -1,4 +1,3 @@
-using ValroNia.Data.Entity;
 using ValroNia.Modules.ScreenGenFunctions;
 using Plugin.Media.Abstractions;
 using Syncfusion.XForms.Buttons;
@@ -369,6 +368,11 @@ namespace ValroNia.Modules.BRILELINControls
         public string imgGroup { get; set; }
         public string imgID { get; set; }
         #endregion HELPER_INFO
+    }
+    // lists picked from with the large picker (BrilelinMaskValues.LargePicker)
+    public interface IBrilelinLargePicker
+    {
+        string id { get; set; }
     }
     public class BrilelinWaterHeaterExistingManufacturer : IBrilelinLargePicker
     {

@@ -2,12 +2,9 @@ using System;
 using ValroNia.Modules.DaldeNexfunctons;
 using ValroNia.Modules.BRILELINControls;
 using Xamarin.Forms;
-using static ValroNia.Modules.BRILELINControls.BrilelinConfigDataObj;
-using ValroNia.Views;
 using Plugin.Media;
 using SkiaSharp;
 using Plugin.Media.Abstractions;
-using ValroNia.Modules.BrilelinAzureVault;
 using System.Net.Http;
 
 namespace ValroNia.Modules.ScreenGenFunctions

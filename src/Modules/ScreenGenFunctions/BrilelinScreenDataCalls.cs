@@ -6,12 +6,9 @@ using ValroNia.Modules.DaldeNexfunctons;
 using ValroNia.Modules.BRILELINControls;
 using Xamarin.Forms;
 using System.Threading.Tasks;
-using static ValroNia.Modules.BRILELINControls.BrilelinConfigDataObj;
-using ValroNia.Views;
 using Plugin.Media;
 using SkiaSharp;
 using Plugin.Media.Abstractions;
-using ValroNia.Modules.BrilelinAzureVault;
 using System.Data;
 using System.Net.Http;
 

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using ValroNia.Modules.DaldeNexfunctons;
 using ValroNia.Modules.BRILELINControls;
 using Xamarin.Forms;
-using static ValroNia.Modules.BRILELINControls.BrilelinConfigDataObj;
 
 using Plugin.Media;
 using SkiaSharp;
 using Plugin.Media.Abstractions;
-using ValroNia.Modules.BrilelinAzureVault;
 using System.Net.Http;
 
 using XamForms.Controls;

@@ -6,11 +6,9 @@ using ValroNia.Modules.BRILELINControls;
 using ValroNia.Modules.ScreenGenFunctions;
 using System.Collections.Generic;
 using System.Data;
-using static ValroNia.Modules.ODataFunctions.BRILELIN_OData;
 using ValroNia.Modules.DaldeNexfunctons;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using static ValroNia.Modules.DaldeNexfunctons.Enums;
 
 namespace ValroNia.Pages
 { 

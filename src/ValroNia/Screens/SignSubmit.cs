@@ -13,17 +13,10 @@ using SignaturePad.Forms;
 
 using Syncfusion.SfPicker;
 
-using ValroNia.Images;
 using ValroNia.Modules;
 using ValroNia.Modules.BRILELINControls;
 using ValroNia.Modules.ScreenGenFunctions;
-using ValroNia.Modules.BrilelinGeoCodeFunctions;
 using ValroNia.Modules.DaldeNexfunctons;
-using ValroNia.Modules.ErrorReportFunctions;
-using ValroNia.Localization;
-using ValroNia.Modules.VersionFunctions;
-using static ValroNia.Modules.ODataFunctions.BRILELIN_OData;
-using ValroNia.Modules.EISGPSFunctions;
 
 namespace ValroNia.Pages
 {

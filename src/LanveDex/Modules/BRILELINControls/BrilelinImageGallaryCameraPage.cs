@@ -1,4 +1,3 @@
-using ValroNia.Modules.LogFileManagement;
 using Syncfusion.SfPopupLayout.XForms;
 using System;
 using System.Collections.Generic;
@@ -43,7 +42,7 @@ namespace ValroNia.Modules.BRILELINControls
             MyIconLabel.BrilelinIconFontSize = 128;
             MyIconLabel.BrilelinIconString = "N";
             MyIconLabel.BrilelinIconColor = Color.White;
-            MyIconLabel.BrilelinBackgroundColor = Color.CornflowerBlue;
+            MyIconLabel.BrilelinBackGroundColor = Color.CornflowerBlue;
 
             _backgroundgrid.VerticalOptions = LayoutOptions.FillAndExpand;
             _backgroundgrid.HorizontalOptions = LayoutOptions.FillAndExpand;

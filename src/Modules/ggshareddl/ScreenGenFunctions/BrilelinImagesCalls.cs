@@ -56,7 +56,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
             {
                 IFile file;
                 file = await folder.GetFileAsync(p_fullFileName);
-                using (Stream stream = await file.OpenAsync(FileAccess.ReadAndWrite))
+                using (Stream stream = await file.OpenAsync(XamStorage.FileAccess.ReadAndWrite))
                 {
                     long length = stream.Length;
                     blobBytes = new byte[length];
@@ -87,7 +87,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
 
                 // put in file - xam
                 var file = await folder.CreateFileAsync(p_fullFileName, CreationCollisionOption.ReplaceExisting);
-                using (Stream stream = await file.OpenAsync(FileAccess.ReadAndWrite))
+                using (Stream stream = await file.OpenAsync(XamStorage.FileAccess.ReadAndWrite))
                 {
                     stream.Write(blobBytes, 0, blobBytes.Length);
                 }
@@ -221,7 +221,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
                             //write bytes into file
                             using (Stream stream =
                               await (await (FileSystem.Current.LocalStorage.CreateFileAsync(pfullFileName,
-                               CreationCollisionOption.ReplaceExisting))).OpenAsync(FileAccess.ReadAndWrite))
+                               CreationCollisionOption.ReplaceExisting))).OpenAsync(XamStorage.FileAccess.ReadAndWrite))
                             {
                                 stream.Write(blobBytes, 0, blobBytes.Length);
                             }
@@ -371,7 +371,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
                 // use open file rather than File.Readxxx because of readonly flags being set.
                 Stream stream = await (await (await FileSystem.Current.GetFolderFromPathAsync(BrilelinGlobals.g_ImageArrayNotAzure[j_x].localdir)).
                        GetFileAsync(BrilelinGlobals.g_ImageArrayNotAzure[j_x].localfile)).
-                       OpenAsync(FileAccess.Read);
+                       OpenAsync(XamStorage.FileAccess.Read);
                 var memoryStream = new MemoryStream();
                 stream.CopyTo(memoryStream);
                 input = memoryStream.ToArray();
@@ -585,7 +585,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
                             //write bytes into file
                             using (Stream stream =
                               await (await (FileSystem.Current.LocalStorage.CreateFileAsync(pfullFileName,
-                               CreationCollisionOption.ReplaceExisting))).OpenAsync(FileAccess.ReadAndWrite))
+                               CreationCollisionOption.ReplaceExisting))).OpenAsync(XamStorage.FileAccess.ReadAndWrite))
                             {
                                 stream.Write(blobBytes, 0, blobBytes.Length);
                             }
@@ -668,7 +668,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
                         // xamarin
                         //write bytes into file
                         using (Stream stream = await (await (FileSystem.Current.LocalStorage.CreateFileAsync(pfullFileName,
-                           CreationCollisionOption.ReplaceExisting))).OpenAsync(FileAccess.ReadAndWrite))
+                           CreationCollisionOption.ReplaceExisting))).OpenAsync(XamStorage.FileAccess.ReadAndWrite))
                         {
                             stream.Write(blobBytes, 0, blobBytes.Length);
                         }
@@ -818,7 +818,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
                         // answer is to copy the file to bytearray and then delete the image later.
                         IFile p_fileHook = await folder.GetFileAsync(pFileName);
 
-                        using (Stream stream = await p_fileHook.OpenAsync(FileAccess.ReadAndWrite))
+                        using (Stream stream = await p_fileHook.OpenAsync(XamStorage.FileAccess.ReadAndWrite))
                         {
                             long length = stream.Length;
                             input = new byte[length];

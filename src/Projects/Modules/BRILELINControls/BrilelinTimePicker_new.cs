@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using ValroNia.Modules.ScreenGenFunctions;
 using System;
 using System.Collections.ObjectModel;
-using ValroNia.Modules.ELogin;
 
 namespace ValroNia.Modules.BRILELINControls
 {

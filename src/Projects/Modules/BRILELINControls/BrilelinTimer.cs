@@ -3,12 +3,10 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ValroNia.Modules.EAudit;
 using XamStorage;
 
 using Newtonsoft.Json;
 using System.Reflection;
-using ValroNia.Modules.ELogin;
 
 namespace ValroNia.Modules.BRILELINControls
 {

@@ -5,10 +5,7 @@ using Syncfusion.SfSchedule.XForms;
 using Syncfusion.SfCalendar.XForms;
 using Syncfusion.SfPicker.XForms;
 using ValroNia.Modules.ScreenGenFunctions;
-using ValroNia.Modules.DaldeNexManagement;
-using ValroNia.Modules.Plugins;
 using ValroNia.Modules.DaldeNexfunctons;
-using ValroNia.Modules.BRILELINWebAPI;
 using ValroNia.Modules.BRILELINControls;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
@@ -16,7 +13,6 @@ using SignaturePad;
 using Plugin.Settings.Abstractions;
 using Plugin.Settings;
 using Syncfusion.XForms.Buttons;
-using LocalStorage.SettingsFunctions;
 using System.Xml.Serialization;
 namespace ValroNia.Modules.BRILELINControls
 {
@@ -263,7 +259,7 @@ namespace ValroNia.Modules.BRILELINControls
            DataTemplate ContentTemp = new DataTemplate(() =>
             {
                 StackLayout opk = new StackLayout();
-                if(_messageboxmode == BrilelinMessageMode.Normal)
+                if(_messageboxmode == BrilelinMessageMode.Message)
                 {
                     Label p_conln = new Label();
                     p_conln.Text =_MessageBoxContent;                   

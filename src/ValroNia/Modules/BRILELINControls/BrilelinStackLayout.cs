@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using XamStorage;
-using ValroNia.Modules.ValroNiaClassLibrary;
 
 namespace ValroNia.Modules.BRILELINControls
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using ValroNia.Modules.ScreenGenFunctions;
-using ValroNia.Modules.Datafunctions;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using static Xamarin.Essentials.Permissions;
 using XamStorage;
@@ -11,7 +10,6 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Syncfusion.SfImageEditor.XForms;
 using ValroNia.Modules.DaldeNexfunctons;
-using ValroNia.Modules.LocalStorage;
 
 namespace ValroNia.Modules.BRILELINControls
 {

@@ -10,9 +10,7 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using ValroNia.Modules;
 using ValroNia.Modules.BRILELINControls;
 using ValroNia.Modules.ScreenGenFunctions;
-using ValroNia.Modules.BrilelinGeoCodeFunctions;
 using ValroNia.Modules.DaldeNexfunctons;
-using static ValroNia.Modules.ODataFunctions.BRILELIN_OData;
 
 namespace ValroNia.Pages
 {

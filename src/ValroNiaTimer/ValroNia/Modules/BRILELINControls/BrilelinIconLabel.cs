@@ -9,6 +9,7 @@ namespace ValroNia.Modules.BRILELINControls
     public class BrilelinIconLabel : BrilelinGrid
     {
         private string _BrilelinFieldName;
+        private string _DaldeNexID;
         private BrilelinGrid _BrilelinImgGrid = new BrilelinGrid();
         private Xamarin.Forms.Image _BrilelinIcon = new Xamarin.Forms.Image();
         private BrilelinFontFamilyOptions _BrilelinFontFamily = BrilelinFontFamilyOptions.FontAwsome;
@@ -166,6 +167,12 @@ namespace ValroNia.Modules.BRILELINControls
         {
             get { return _BrilelinFieldName; }
             set { _BrilelinFieldName = value; }
+        }
+
+        public string DaldeNexID
+        {
+            get { return _DaldeNexID; }
+            set { _DaldeNexID = value; }
         }
         
         public Xamarin.Forms.Thickness BrilelinMargin

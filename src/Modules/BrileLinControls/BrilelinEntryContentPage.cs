@@ -10,7 +10,7 @@ using ValroNia.Modules;
 
 namespace ValroNia.Modules.BRILELINControls
 {
-    public class BrilelinTabEntryContentPage : BrilelinContentPage
+    public class BrilelinEntryContentPage : BrilelinContentPage
     {
         public BrilelinContentPage _ParentPageObj;
         public bool _ParentPageIsMaster = false;
@@ -62,7 +62,7 @@ namespace ValroNia.Modules.BRILELINControls
         public event EventHandler BrilelinPreBackBtnActionEvent;
         public event EventHandler BrilelinSketchSetupEvent;
         public event EventHandler BrilelinOnAppearingAfterEvent;
-        public BrilelinTabEntryContentPage()
+        public BrilelinEntryContentPage()
         {
         }
 
@@ -100,7 +100,7 @@ namespace ValroNia.Modules.BRILELINControls
                 SetupPage("LOAD",BrilelinSketchVar);
             }
         }
-        public async void SetupPage(string p_mode, string pSketchVar)
+        public async void SetupPage(string p_mode, string pSketchVar = null)
         {
             BrilelinGlobals.g_disappearing_callback = false;
 
@@ -144,6 +144,18 @@ namespace ValroNia.Modules.BRILELINControls
 
         }
 
+        // shows the app number in the footer of the page
+        public void BrilelinUpdateAppNumber()
+        {
+            if (BrilelinGlobals.g_appNumber != "")
+            {
+                MainGrid.BrilelinAppNumberTitle.Text = "Application -" + BrilelinGlobals.g_appNumber;
+            }
+            else
+            {
+                MainGrid.BrilelinAppNumberTitle.Text = "";
+            }
+        }
 
         public async void SaveScreenProcess(object sender, EventArgs e)
         {

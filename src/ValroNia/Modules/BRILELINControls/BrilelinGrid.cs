@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace ValroNia.Modules.BRILELINControls
+{
+    public class BrilelinGrid : Grid
+    {
+    }
+}
