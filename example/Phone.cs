@@ -46,8 +46,8 @@ namespace ValroNia.Example
             var before = Show().Split('\n');
             string said = null;
             Do(() => said = Command(words[0], words.Skip(1).ToArray()));
-            var after = Show();
-            var changed = after.Split('\n').Where(l => !before.Contains(l));
+            var after = Show().Split('\n');
+            var changed = after[0] != before[0] ? after : after.Where(l => !before.Contains(l)).Concat(before.Where(l => !after.Contains(l)).Select(l => "(gone) " + l));
             return string.Join("\n", new[] { said }.Concat(changed).Where(l => l != null));
         }
 
@@ -96,6 +96,9 @@ namespace ValroNia.Example
         static string Text(Element e) => e switch
         {
             BrilelinIconLabel i => null,
+            BrilelinImageButton i => "(picture)",
+            Syncfusion.SfImageEditor.XForms.SfImageEditor i => "(image " + System.IO.Path.GetFileName((i.Source as FileImageSource)?.File) + ")",
+            BrilelinButton b when string.IsNullOrEmpty(b.BrilelinLabelText) && !string.IsNullOrEmpty(b.BrilelinIconString) => "(" + b.BrilelinIconString.Replace("-primary", "") + ")",
             BrilelinCheckBox c => (c.BrilelinCheckValue == "true" ? "[x] " : "[ ] ") + c.BrilelinTitle,
             Label l => l.Text?.Trim(),
             Button b => "[" + b.Text + "]",
@@ -117,8 +120,12 @@ namespace ValroNia.Example
 
         bool Tap(string text)
         {
-            var target = Screen().FirstOrDefault(e => Text(e) is string t && (t == text || t.Trim('[', ']', '«', '»') == text || t.EndsWith("] " + text)));
-            for (var e = target; e != null; e = e.Parent)
+            var target = Screen().FirstOrDefault(e => Text(e) is string t && (t == text || t.Trim('[', ']', '«', '»', '(', ')') == text || t.EndsWith("] " + text)));
+            var ancestors = new List<Element>();
+            for (var e = target; e != null; e = e.Parent) ancestors.Add(e);
+            // A label that is not tappable itself names what stands beside it in its grid row (a document's camera button, a check box).
+            var row = target?.Parent is Grid grid ? grid.Children.Where(c => c != target && Equals(c.GetValue(Grid.RowProperty), target.GetValue(Grid.RowProperty))).SelectMany(Visible) : [];
+            foreach (var e in ancestors.Concat(row))
             {
                 switch (e)
                 {

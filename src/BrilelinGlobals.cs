@@ -20,10 +20,10 @@ namespace ValroNia
         public static string g_AzureAudioContainer;
 
         // ... application being filled in
-        public static string g_appID;
+        public static string g_appID = "";
         public static string g_appNumber = "";
         public static string g_signKey = "";
-        public static string g_AppEmail;
+        public static string g_AppEmail = "";
         public static string g_countyID;
         public static string g_CurrentStateAbbv;
         public static string g_ConsentText;
@@ -34,7 +34,7 @@ namespace ValroNia
 
         // ... current screen
         public static string g_currentScreen;
-        public static string g_currentScreenKey;
+        public static string g_currentScreenKey = "";
         public static string g_currentScreenState;
         public static string g_currentHoldingScreenName = "";
         public static List<BrilelinPageControlArray> g_pageControls = new List<BrilelinPageControlArray>();
@@ -46,9 +46,9 @@ namespace ValroNia
         public static MasterDetailPage g_MasterPage;
 
         // ... images - full folder paths ending in '/', the file name is added on
-        public static string g_imageplace_dir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "/imageplace/";
-        public static string g_imageplace_full_dir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "/imageplace_full/";
-        public static string g_imageplace_fullview_dir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "/imageplace_fullview/";
+        public static string g_imageplace_dir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create) + "/imageplace/";
+        public static string g_imageplace_full_dir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create) + "/imageplace_full/";
+        public static string g_imageplace_fullview_dir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create) + "/imageplace_fullview/";
         public static List<EISAPIWebFENRINORImageQueryItem> g_ImageArrayNotAzure = new List<EISAPIWebFENRINORImageQueryItem>();
         public static int g_UploadImageCount;
         public static string g_ImageGroupId;

@@ -70,10 +70,12 @@ namespace Plugin.Media
             public bool IsTakePhotoSupported => HasCamera;
 
             // The camera stores the shot as <app data>/<Directory>/<Name>, never overwriting an earlier shot.
-            public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options, CancellationToken token = default)
+            // Like the phone's camera screen, it answers later, after the caller's own handler has run on.
+            public async Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options, CancellationToken token = default)
             {
+                await Task.Yield();
                 var src = HasCamera ? Next() : null;
-                if (src == null) return Task.FromResult<MediaFile>(null);
+                if (src == null) return null;
                 var dir = Path.Combine(XamStorage.AppData.Dir, options?.Directory ?? "");
                 Directory.CreateDirectory(dir);
                 var name = options?.Name ?? "IMG_" + System.DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".jpg";
@@ -81,13 +83,14 @@ namespace Plugin.Media
                 for (int n = 1; File.Exists(dest); n++)
                     dest = Path.Combine(dir, Path.GetFileNameWithoutExtension(name) + "_" + n + Path.GetExtension(name));
                 File.Copy(src, dest);
-                return Task.FromResult(new MediaFile(dest));
+                return new MediaFile(dest);
             }
 
-            public Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null, CancellationToken token = default)
+            public async Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null, CancellationToken token = default)
             {
+                await Task.Yield();
                 var src = Next();
-                return Task.FromResult(src == null ? null : new MediaFile(src));
+                return src == null ? null : new MediaFile(src);
             }
         }
     }

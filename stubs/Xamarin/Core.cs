@@ -107,7 +107,7 @@ public class Element : BindableObject
     // Sets the parent of a new child element and clears it on the old one; returns the new one.
     protected T Adopt<T>(T old, T value) where T : Element
     {
-        if (old != null && old != value) old.Parent = null;
+        if (old != null && old != value && old.Parent == this) old.Parent = null;
         if (value != null) value.Parent = this;
         return value;
     }
@@ -118,10 +118,13 @@ internal class ElementList<T> : Collection<T> where T : Element
 {
     readonly Element owner;
     public ElementList(Element owner) { this.owner = owner; }
-    protected override void InsertItem(int index, T item) { base.InsertItem(index, item); item.Parent = owner; }
-    protected override void SetItem(int index, T item) { this[index].Parent = null; base.SetItem(index, item); item.Parent = owner; }
-    protected override void RemoveItem(int index) { var item = this[index]; base.RemoveItem(index); item.Parent = null; }
-    protected override void ClearItems() { var items = this.ToList(); base.ClearItems(); items.ForEach(i => i.Parent = null); }
+    // As in Xamarin.Forms, a child already in the collection is not added twice.
+    protected override void InsertItem(int index, T item) { if (Contains(item)) return; base.InsertItem(index, item); item.Parent = owner; }
+    protected override void SetItem(int index, T item) { Orphan(this[index]); base.SetItem(index, item); item.Parent = owner; }
+    protected override void RemoveItem(int index) { var item = this[index]; base.RemoveItem(index); Orphan(item); }
+    protected override void ClearItems() { var items = this.ToList(); base.ClearItems(); items.ForEach(Orphan); }
+    // A child that has since been added elsewhere keeps its new parent.
+    void Orphan(T item) { if (item.Parent == owner) item.Parent = null; }
 }
 
 public abstract class ElementTemplate

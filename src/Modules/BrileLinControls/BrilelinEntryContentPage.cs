@@ -104,7 +104,7 @@ namespace ValroNia.Modules.BRILELINControls
         {
             BrilelinGlobals.g_disappearing_callback = false;
 
-            if (p_mode == "LOAD")
+            if (p_mode == "LOAD" || p_mode == "RELOAD")
             {
 
                 if(BrilelinNonListEntryScreen)
@@ -126,6 +126,8 @@ namespace ValroNia.Modules.BRILELINControls
                     }
                 }
                 
+                if (p_mode == "LOAD")
+                {
                 MainGrid.BrilelinNoScrollMainDiv = false;
                 Content = MainGrid;
 
@@ -136,6 +138,9 @@ namespace ValroNia.Modules.BRILELINControls
 
                 MainGrid.MainGridBrilelinTitleBar.EventNotes += NoteClicked;
                 MainGrid.MainGridBrilelinTitleBar.EventMeasure += BrilelinMeasureOpen;
+                }
+                // ... build the screen from its definition and fill it with the record
+                await ScreenGenFunctions.BrilelinScreenDataCalls.CreateScreenSyncDB(MainGrid, BrilelinSetupVariables);
             }
             if (BrilelinLoadTab != null)
             {

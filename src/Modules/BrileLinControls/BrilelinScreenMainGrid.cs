@@ -25,7 +25,7 @@ namespace ValroNia.Modules.BRILELINControls
         public BrilelinScrollView BrilelinScroll;
         BrilelinStackLayout BrilelinBottomDiv;
         BrilelinGrid BrilelinBottomGrid;
-        public BrilelinImageBoxGallary EntryPhotoButton;
+        public BrilelinImageBoxGallary EntryPhotoButton = new BrilelinImageBoxGallary();
         private bool _BrilelinHamburgerInsteadOfBackButton = false;
         bool _Hamburger = false;
         public BrilelinStackLayout _BrilelinGridEntryDiv;

@@ -349,11 +349,11 @@ namespace ValroNia.Modules.ScreenGenFunctions
         public static string BrilelinGetControlName(object p_obj)
         {
 
-            int strlen = "EISCONTROLS.".Length;
+            int strlen = "BRILELINControls.Brilelin".Length;
 
             string pobj = p_obj.GetType().ToString();
             int vcontrolMatch = pobj.IndexOf("BRILELINControls");
-            return pobj.Substring(vcontrolMatch + strlen).ToUpper();
+            return "EIS" + pobj.Substring(vcontrolMatch + strlen).ToUpper();
         }
 
         
