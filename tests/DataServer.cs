@@ -23,7 +23,10 @@ namespace ValroNia.Tests
         {
             Api = DataApiServer.Start("http://127.0.0.1:0", Folder);
             Url = Api.Urls.First();
-            HttpClient.DefaultProxy = new WebProxy(Url);
+            // The app's calls in this process (library tests) reach it through the proxy setting, as the started app's do,
+            // and its device folder is a fresh one.
+            WebRequest.DefaultWebProxy = HttpClient.DefaultProxy = new WebProxy(Url);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Temp());
         }
 
         public static string Temp() => Directory.CreateTempSubdirectory("valronia").FullName;
