@@ -47,8 +47,15 @@ namespace ValroNia.Example
             string said = null;
             Do(() => said = Command(words[0], words.Skip(1).ToArray()));
             var after = Show().Split('\n');
-            var changed = after[0] != before[0] ? after : after.Where(l => !before.Contains(l)).Concat(before.Where(l => !after.Contains(l)).Select(l => "(gone) " + l));
+            var changed = after[0] != before[0] ? after : Minus(after, before).Concat(Minus(before, after).Select(l => "(gone) " + l));
             return string.Join("\n", new[] { said }.Concat(changed).Where(l => l != null));
+        }
+
+        // The lines of one screen that the other has not (each line counted as often as it stands).
+        static IEnumerable<string> Minus(string[] lines, string[] other)
+        {
+            var left = other.ToList();
+            foreach (var line in lines) if (!left.Remove(line)) yield return line;
         }
 
         string Command(string verb, string[] args)
@@ -97,10 +104,11 @@ namespace ValroNia.Example
         {
             BrilelinIconLabel i => null,
             BrilelinImageButton i => "(picture)",
+            BrilelinVideo.VideoPlayer v => "(video " + v.Status + " " + (v.Source as BrilelinVideo.UriVideoSource)?.Uri + ")",
             Syncfusion.SfImageEditor.XForms.SfImageEditor i => "(image " + System.IO.Path.GetFileName((i.Source as FileImageSource)?.File) + ")",
             BrilelinButton b when string.IsNullOrEmpty(b.BrilelinLabelText) && !string.IsNullOrEmpty(b.BrilelinIconString) => "(" + b.BrilelinIconString.Replace("-primary", "") + ")",
             BrilelinCheckBox c => (c.BrilelinCheckValue == "true" ? "[x] " : "[ ] ") + c.BrilelinTitle,
-            Label l => l.Text?.Trim(),
+            Label l => l.Text?.Replace("\r", "").Trim(),
             Button b => "[" + b.Text + "]",
             InputView i => "«" + i.Text + "»",
             _ => null

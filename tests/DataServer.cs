@@ -6,7 +6,10 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Text;
 using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
+using SkiaSharp;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,6 +21,7 @@ namespace ValroNia.Tests
         public readonly string Folder = Temp();
         public readonly WebApplication Api;
         public readonly string Url;
+        public readonly string Photo = Path.Combine(Temp(), "document.png");
 
         public DataServer()
         {
@@ -27,15 +31,20 @@ namespace ValroNia.Tests
             // and its device folder is a fresh one.
             WebRequest.DefaultWebProxy = HttpClient.DefaultProxy = new WebProxy(Url);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Temp());
+            using var bitmap = new SKBitmap(64, 48);
+            bitmap.Erase(SKColors.Orange);
+            File.WriteAllBytes(Photo, bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
         }
 
         public static string Temp() => Directory.CreateTempSubdirectory("valronia").FullName;
 
         // Starts the app with the data folder given (a new one when null), runs the commands and returns all it printed.
-        public string Start(string phoneFolder, params string[] commands)
+        public string Start(string phoneFolder, params string[] commands) => Run(Url, phoneFolder, commands);
+
+        public static string Run(string url, string phoneFolder, params string[] commands)
         {
             var run = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
-            run.Environment["http_proxy"] = Url;
+            run.Environment["http_proxy"] = url;
             run.Environment["XDG_DATA_HOME"] = phoneFolder ?? Temp();
             using var app = Process.Start(run);
             app.StandardInput.Write(string.Join("\n", commands.Append("quit")) + "\n");
@@ -44,7 +53,42 @@ namespace ValroNia.Tests
             return output;
         }
 
+        // A stored procedure of the server, called as the app calls it.
+        public JObject Proc(int number, string db, params string[] values)
+        {
+            var call = new JObject { ["anumber"] = number, ["dbnum"] = db, ["key"] = "t" };
+            for (int i = 0; i < values.Length; i++) call["value" + (i + 1)] = values[i];
+            using var client = new HttpClient();
+            var reply = client.PostAsync("http://data-api.example/api/EISAPIWebValroNia/", new StringContent(call.ToString(), Encoding.UTF8, "application/json")).Result;
+            return JObject.Parse(reply.Content.ReadAsStringAsync().Result);
+        }
+
         public void Dispose() => Api.StopAsync().Wait();
+    }
+
+    // The commands that take a person from the first page to each page of the application (Michigan unless said).
+    public static class Flow
+    {
+        public static string[] Landing(string state = "Michigan") => ["pick \"Please select a State\" " + state, "tap Enter"];
+        public static string[] HeadHouse(string state = "Michigan") => [.. Landing(state), "tap I agree to the terms and conditions stated above"];
+        public static readonly string[] HeadHouseFilled = ["enter \"First Name\" Jane", "enter \"Last Name\" Doe", "enter E-mail jane@example.com", "pick County Kent"];
+        public static readonly string[] HouseInfoFilled = ["enter \"Street Address\" 1 Main St", "enter City Lansing", "enter ZIP 48901", "enter \"People in Household\" 3"];
+        public static string[] HouseInfo(string state = "Michigan") => [.. HeadHouse(state), .. HeadHouseFilled, "tap Next"];
+        public static string[] Needs(string state = "Michigan") => [.. HouseInfo(state), .. HouseInfoFilled, "enter \"Home Phone\" 5175551234", "tap Next"];
+        public static string[] Documents(string state = "Michigan") => [.. Needs(state), "tap Heating bill", "tap Next"];
+        public static readonly string[] SignSubmit = [.. Documents(), "tap Don't have access to Documents at this time", "tap Next"];
+
+        // What the app printed after the last command given.
+        public static string Last(this string output) => output[output.LastIndexOf("\n> ")..];
+        // What the app printed after a command: the last time it was given, or the one given so many times from the end.
+        public static string After(this string output, string command, int fromEnd = 1)
+        {
+            int start = output.Length;
+            for (int i = 0; i < fromEnd; i++) start = output.LastIndexOf("\n> " + command + "\n", start - 1);
+            int end = output.IndexOf("\n> ", ++start);
+            return end < 0 ? output[start..] : output[start..end];
+        }
+        public static string AppId(string phoneFolder) => (string)JObject.Parse(File.ReadAllText(Path.Combine(phoneFolder, "Settings.json")))["appID"];
     }
 
     [CollectionDefinition("app")]
