@@ -1,6 +1,7 @@
 // Test helpers: the data server replacement started in-process on a free loopback port, and the app started through the
 // example host as a person would start it on a phone, with its own data folder, reading a list of commands.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -71,9 +72,10 @@ namespace ValroNia.Tests
     {
         public static string[] Landing(string state = "Michigan") => ["pick \"Please select a State\" " + state, "tap Enter"];
         public static string[] HeadHouse(string state = "Michigan") => [.. Landing(state), "tap I agree to the terms and conditions stated above"];
-        public static readonly string[] HeadHouseFilled = ["enter \"First Name\" Jane", "enter \"Last Name\" Doe", "enter E-mail jane@example.com", "pick County Kent"];
+        static readonly Dictionary<string, string> County = new() { ["Alabama"] = "Jefferson", ["Michigan"] = "Kent", ["South Carolina"] = "Charleston", ["West Virginia"] = "Cabell" };
+        public static string[] HeadHouseFilled(string state = "Michigan") => ["enter \"First Name\" Jane", "enter \"Last Name\" Doe", "enter E-mail jane@example.com", "pick County " + County[state]];
         public static readonly string[] HouseInfoFilled = ["enter \"Street Address\" 1 Main St", "enter City Lansing", "enter ZIP 48901", "enter \"People in Household\" 3"];
-        public static string[] HouseInfo(string state = "Michigan") => [.. HeadHouse(state), .. HeadHouseFilled, "tap Next"];
+        public static string[] HouseInfo(string state = "Michigan") => [.. HeadHouse(state), .. HeadHouseFilled(state), "tap Next"];
         public static string[] Needs(string state = "Michigan") => [.. HouseInfo(state), .. HouseInfoFilled, "enter \"Home Phone\" 5175551234", "tap Next"];
         public static string[] Documents(string state = "Michigan") => [.. Needs(state), "tap Heating bill", "tap Next"];
         public static readonly string[] SignSubmit = [.. Documents(), "tap Don't have access to Documents at this time", "tap Next"];
