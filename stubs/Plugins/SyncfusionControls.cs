@@ -279,12 +279,24 @@ namespace Syncfusion.SfImageEditor.XForms
         public ToolbarSettings ToolbarSettings { get; } = new();
         public event EventHandler<ImageSavingEventArgs> ImageSaving;
         public event EventHandler<ImageSavedEventArgs> ImageSaved;
+        int turns;
 
-        // The save button: the edited image (the Source, decoded and encoded as PNG with SkiaSharp) goes to ImageSaving; unless cancelled there it is written to <app data>/Pictures and ImageSaved gives its location.
+        // The toolbar's rotate: a quarter turn clockwise of the image being edited.
+        public void Rotate() => turns = (turns + 1) % 4;
+
+        // The save button: the edited image (the Source, decoded, turned and encoded as PNG with SkiaSharp) goes to ImageSaving; unless cancelled there it is written to <app data>/Pictures and ImageSaved gives its location.
         public void Save()
         {
             byte[] png;
-            using (var bitmap = SKBitmap.Decode(SourceBytes()) ?? throw new InvalidOperationException("SfImageEditor: the Source is not an image"))
+            var bitmap = SKBitmap.Decode(SourceBytes()) ?? throw new InvalidOperationException("SfImageEditor: the Source is not an image");
+            for (int t = 0; t < turns; t++)
+            {
+                var turned = new SKBitmap(bitmap.Height, bitmap.Width);
+                using (var canvas = new SKCanvas(turned)) { canvas.Translate(turned.Width, 0); canvas.RotateDegrees(90); canvas.DrawBitmap(bitmap, 0, 0); }
+                bitmap.Dispose();
+                bitmap = turned;
+            }
+            using (bitmap)
             using (var image = SKImage.FromBitmap(bitmap))
             using (var data = image.Encode(SKEncodedImageFormat.Png, 100))
                 png = data.ToArray();
