@@ -17,7 +17,7 @@ namespace ValroNia
         public static string g_Pepper2;
         public static string g_userID;
         public static string g_TimeZone;
-        public static string g_AzureAudioContainer;
+        public static string g_AzureAudioContainer = "audio";
 
         // ... application being filled in
         public static string g_appID = "";

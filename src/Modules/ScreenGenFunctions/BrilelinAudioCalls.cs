@@ -12,8 +12,8 @@ namespace ValroNia.Modules.ScreenGenFunctions
         public static async Task<byte[]> BrilelinSingleDownLoadAudio(string pAzureKey)
         {
             byte[] blobBytes = null;
-            CloudStorageAccount storageAccount = CloudStorageAccount.Parse("DefaultEndpointsProtocol=https;AccountName=<account-name>;AccountKey=<account-key>;EndpointSuffix=core.windows.net");
-            CloudBlobContainer container = storageAccount.CreateCloudBlobClient().GetContainerReference(BrilelinGlobals.g_AzureAudioContainer + BrilelinGlobals.dbNum);
+            CloudStorageAccount storageAccount = CloudStorageAccount.Parse(Environment.GetEnvironmentVariable("VALRONIA_AUDIO_STORAGE"));
+            CloudBlobContainer container = storageAccount.CreateCloudBlobClient().GetContainerReference((BrilelinGlobals.g_AzureAudioContainer + BrilelinGlobals.dbNum).ToLower());
             try
             {
                 CloudBlockBlob blockBlobFull = container.GetBlockBlobReference(pAzureKey);
@@ -46,8 +46,8 @@ namespace ValroNia.Modules.ScreenGenFunctions
             IFile file = await folder.GetFileAsync(p_file);
             s = await file.OpenAsync(XamStorage.FileAccess.Read);
 
-            CloudStorageAccount storageAccount = CloudStorageAccount.Parse("DefaultEndpointsProtocol=https;AccountName=<account-name>;AccountKey=<account-key>;EndpointSuffix=core.windows.net");
-            CloudBlobContainer container = storageAccount.CreateCloudBlobClient().GetContainerReference(BrilelinGlobals.g_AzureAudioContainer + BrilelinGlobals.dbNum);
+            CloudStorageAccount storageAccount = CloudStorageAccount.Parse(Environment.GetEnvironmentVariable("VALRONIA_AUDIO_STORAGE"));
+            CloudBlobContainer container = storageAccount.CreateCloudBlobClient().GetContainerReference((BrilelinGlobals.g_AzureAudioContainer + BrilelinGlobals.dbNum).ToLower());
             CloudBlockBlob blockBlobFull = container.GetBlockBlobReference(pAzureKey);
             try
             {
