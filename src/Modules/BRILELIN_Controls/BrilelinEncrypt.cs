@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Security.Cryptography;
 using System.IO;
+using RijndaelManaged = Mono.Security.Cryptography.RijndaelManaged;
 
 namespace ValroNia.Modules.BRILELINControls
 {
