@@ -66,7 +66,8 @@ class DataStore
     readonly string pepper = RandomNumberGenerator.GetHexString(32), pepper2 = RandomNumberGenerator.GetHexString(32);
     readonly Dictionary<string, App> apps = new();
     readonly List<JObject> images = new();                   // image records, in arrival order
-    readonly Dictionary<string, JObject> appts = new();
+    readonly Dictionary<string, JObject> appts = new();     // by "db/ContactID"; each state starts with the seed's
+    readonly List<JObject> jobs;                             // the seed's jobs list, for list pages
     int nextId = 1000, nextImage = 0, mails = 0;
 
     public DataStore(string dataFolder, string seedPath)
@@ -74,6 +75,9 @@ class DataStore
         seed = Parse(File.ReadAllText(seedPath));
         dir = Path.GetFullPath(dataFolder);
         foreach (var d in new[] { "outbox", "images", "sketches" }) Directory.CreateDirectory(Path.Combine(dir, d));
+        jobs = (seed["jobs"] ?? new JArray()).Select(j => (JObject)j.DeepClone()).ToList();
+        foreach (var st in ((JObject)seed["states"]).Properties())
+            foreach (JObject m in seed["appointments"] ?? new JArray()) appts[st.Name + "/" + S(m, "ContactID")] = (JObject)m.DeepClone();
     }
 
     public async Task Handle(HttpContext ctx)
@@ -218,6 +222,27 @@ class DataStore
                 string file = Path.Combine(dir, "outbox", $"{DateTime.UtcNow:yyyyMMddHHmmssfff}-{++mails:D4}-{v1}.txt");
                 File.WriteAllText(file, $"To: {v2}\nSubject: ValroNia application {v1}\nState: {v[2]}\n\n{text}\n");
                 return DataSet(Row(new JObject { ["result"] = "SENT", ["to"] = v2, ["app_number"] = v1 }));
+            case 201: // jobs: [job_id, job_name]
+                return DataSet(Rows(jobs.Select(j => (JObject)j.DeepClone())));
+            case 202: // delete a job: [job id]
+                int gone = jobs.RemoveAll(j => (string)j["job_id"] == v1);
+                return gone == 0 ? NotFound : DataSet(Row(new JObject { ["job_id"] = v1, ["deleted"] = gone }));
+            case 203: // copy a job: [job id] -> a new job with the same name
+                var job = jobs.FirstOrDefault(j => (string)j["job_id"] == v1);
+                if (job == null) return NotFound;
+                var copy = (JObject)job.DeepClone();
+                copy["job_id"] = (jobs.Max(j => int.Parse((string)j["job_id"])) + 1).ToString();
+                jobs.Add(copy);
+                return DataSet(Row(copy));
+            case 301: // appointments kept for the state (scheduler): [appt id, job id, client id, organizer, subject, address, all day, start, end,
+                      // job type id, job type, start zone, end zone, client name]; Table1 = clients [id, name, address, job id]
+                return DataSet(Rows(appts.Where(kv => kv.Key.StartsWith(db + "/")).Select(kv => kv.Value).Select(m => new JObject
+                {
+                    ["appt_id"] = S(m, "ContactID"), ["job_id"] = S(m, "jobID"), ["client_id"] = S(m, "clientid"), ["organizer"] = S(m, "Organizer"),
+                    ["subject"] = S(m, "EventName"), ["address"] = S(m, "address"), ["all_day"] = (bool?)m["IsAllDay"] ?? false, ["start"] = S(m, "From"),
+                    ["end"] = S(m, "To"), ["job_type_id"] = S(m, "jobtypeid"), ["job_type"] = S(m, "jobtypeid"), ["start_zone"] = S(m, "StartTimeZone"),
+                    ["end_zone"] = S(m, "EndTimeZone"), ["client_name"] = S(m, "clientname")
+                })), Rows((seed["clients"] ?? new JArray()).Select(c => (JObject)c.DeepClone())));
             case 1010: // pepper made at start
                 return DataSet(Row(new JObject { ["pepper"] = pepper, ["pepper2"] = pepper2 }));
             default: // option lists used by list pickers (list_db_proc_num)
