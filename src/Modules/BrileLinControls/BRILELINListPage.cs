@@ -436,7 +436,7 @@ namespace ValroNia.Modules.BRILELINControls
 
             if (e.SwipeOffset > 60)
             {
-                if (e.SwipeDirection == SwipeDirection.Right)
+                if (e.SwipeDirection == SwipeDirection.Left)
                 {
                     p_EditDeletepopup.BrilelinPopOpen();
                 }

@@ -682,7 +682,7 @@ namespace ValroNia.Modules.BRILELINControls
 
 
             
-            _BrilelinCurrentButtonSelected =(BrilelinLabel) BrilelinHeaderLayout.Children[(int)_BrilelinCurrentButtonSelectedIndex];
+            _BrilelinCurrentButtonSelected = new BrilelinLabel() { DaldeNexID = this.BrilelinPickerValue };
 
 
 
@@ -834,7 +834,7 @@ namespace ValroNia.Modules.BRILELINControls
                         Margin = new Thickness(5, 0, 0, 0)
                     };
 
-                    Xamarin.Forms.Label pListLabelField = new Xamarin.Forms.Label()
+                    BrilelinLabel pListLabelField = new BrilelinLabel()
                     {
                         FontAttributes = FontAttributes.Bold,
                         FontSize = 14,
@@ -842,6 +842,8 @@ namespace ValroNia.Modules.BRILELINControls
                     };
 
                     pListLabelField.SetBinding(Xamarin.Forms.Label.TextProperty, new Xamarin.Forms.Binding(_BrilelinMainList.Tables[0].Columns[x].ColumnName));
+                    pListLabelField.SetBinding(BrilelinLabel.DaldeNexIDProperty, new Xamarin.Forms.Binding("dd_id"));
+                    pListLabelField.GestureRecognizers.Add(_BrilelinTapGesturePickerBtn);
 
                     BrilelinMainGrid.Children.Add(pListLabelHeader, column, column + 1, 0, 1);
                     BrilelinMainGrid.Children.Add(pListLabelField, column, column + 1, 1, 2);
@@ -902,7 +904,7 @@ namespace ValroNia.Modules.BRILELINControls
             _sfPopupLayout.IsOpen = true;
 
 
-             Xamarin.Forms.View selectedItem = BrilelinHeaderLayout.Children[(int)_BrilelinCurrentButtonSelectedIndex];
+             Xamarin.Forms.View selectedItem = _BrilelinCurrentButtonSelected;
              BrilelinScrollView.ScrollToAsync(selectedItem, ScrollToPosition.Center, false);
 
 

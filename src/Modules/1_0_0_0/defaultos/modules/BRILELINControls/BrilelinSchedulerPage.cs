@@ -149,9 +149,9 @@ namespace ValroNia.Modules.BRILELINControls
             _eisendtimepicker.BrilelinLabelText = "End Time";
             
             _eisjobtype.DaldeNexList = p_TypeDb;
-            _eisjobtype.BrilelinPickerValue = null;
+            _eisjobtype.BrilelinPickerValue = "";
             _eisclient.DaldeNexList = p_ClientDb;
-            _eisclient.BrilelinPickerValue = null;
+            _eisclient.BrilelinPickerValue = "";
 
             p_PopupContentStacked.Children.Add(_eisaddress);
             p_PopupContentStacked.Children.Add(_eisjobtype);
