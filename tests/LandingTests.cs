@@ -20,6 +20,16 @@ namespace ValroNia.Tests
         }
 
         [Fact]
+        public void ApplicationOfAnotherStateIsRefused()
+        {
+            var phone = DataServer.Temp();
+            server.Start(phone, Flow.HouseInfo());
+            var output = server.Start(phone, [.. Flow.Landing("South Carolina"), "tap Yes", "tap OK"]);
+            Assert.Contains("Issue with State Picked\nApplication on this Phone doesn't match State Picked - Please repick the State you are in", output.After("tap Yes"));
+            Assert.Contains("== LoadingPage", output.Last());
+        }
+
+        [Fact]
         public void StateWithoutLandingDataIsRefused()
         {
             var seed = JObject.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "seed.json")));
