@@ -1,9 +1,9 @@
+// Stand-in for the phone's video player (the native renderer is not part of this build):
+// it keeps the source and reports Playing once it has one and AutoPlay is set. Nothing is downloaded.
 using Xamarin.Forms;
 
 namespace BrilelinVideo
 {
-    // Stand-in for the phone's video player (the native renderer is not part of this build):
-    // it keeps the source and reports Playing once it has one and AutoPlay is set. Nothing is downloaded.
     public class VideoPlayer : View
     {
         public bool AutoPlay { get; set; }
