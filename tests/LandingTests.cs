@@ -17,6 +17,9 @@ namespace ValroNia.Tests
                 Assert.Contains("== OverallLandingPage\n" + landing + "\n[ ] I agree to the terms and conditions stated above", output.After("tap Enter"));
                 Assert.Contains("== HeadHouse\nHead of Household Information", output.Last());
             }
+            // Back to the first page and another state: its counties only, none of the state entered before.
+            var counties = server.Start(null, [.. Flow.Landing("Michigan"), "back", .. Flow.HeadHouse("Alabama"), "tap County"]);
+            Assert.Contains("-- popup\nCounty\nJefferson\nMadison\nMobile\nBaldwin\n[OK]", counties.Last());
         }
 
         [Fact]

@@ -119,6 +119,7 @@ namespace ValroNia.Pages
             BrilelinFieldOptions tmpInfo = new BrilelinFieldOptions();
             tmpInfo.display = "";
             tmpInfo.id = "";
+            BrilelinGlobals.g_countyList.Clear();
             BrilelinGlobals.g_countyList.Add(tmpInfo);
             foreach (DataRow row1 in p_return.dataSet.Tables[1].Rows)
             {
