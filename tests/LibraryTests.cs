@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using Enums;
 using Syncfusion.ListView.XForms;
@@ -44,6 +45,15 @@ namespace ValroNia.Tests
             return control;
         }
 
+        // The proxy setting, counting the appointment posts that go through it.
+        sealed class CountedProxy(IWebProxy proxy) : IWebProxy
+        {
+            public int Appointments;
+            public ICredentials Credentials { get; set; }
+            public Uri GetProxy(Uri uri) { if (uri.AbsolutePath.EndsWith("EISAPIWebFENRINORAppt/")) Interlocked.Increment(ref Appointments); return proxy.GetProxy(uri); }
+            public bool IsBypassed(Uri uri) => proxy.IsBypassed(uri);
+        }
+
         static DataRowCollection Proc(Phone phone, int number, params string[] values)
         {
             phone.Do(async () => { BrilelinGlobals.dbNum = "MI"; await BrilelinDFunctions.BrilelinGetDataProc(number, values.ToList()); });
@@ -81,12 +91,17 @@ namespace ValroNia.Tests
             scheduler.BrilelinMainGridS = grid;
             scheduler.BrilelinMainDIVS = div;
             scheduler.BrilelinPageControl = phone.CurrentPage;
-            Proc(phone, 301, BrilelinGlobals.g_userID);   // the caller loads the appointments, the scheduler hands them on
+            Proc(phone, 2, "none");   // a call for something else before
             Assert.StartsWith("== BrilelinSchedulerPage", phone.Run("tap cloud-download"));
             var schedule = All(phone.CurrentPage).OfType<SfSchedule>().Single();
             var appts = schedule.Appointments.Cast<BrilelinMeeting>().ToList();
             Assert.Equal(3, appts.Count);
+            var proxy = WebRequest.DefaultWebProxy;
+            var posts = new CountedProxy(proxy);
+            WebRequest.DefaultWebProxy = posts;
 
+            phone.Do(() => schedule.SendCellTapped(appts[2]));   // looked at, left as it is
+            phone.Run("tap Cancel");
             phone.Do(() => schedule.SendCellTapped(appts[0]));
             phone.Run("enter Address \"99 Pine Road\"");
             phone.Run("tap Save");
@@ -95,6 +110,8 @@ namespace ValroNia.Tests
             phone.Do(() => schedule.SendCellTapped(appts[2]));
             phone.Do(() => Tap(InPopup<BrilelinIconLabel>()));
 
+            WebRequest.DefaultWebProxy = proxy;
+            Assert.Equal(3, posts.Appointments);   // one for each press: save, drop, delete
             Assert.Equal(2, schedule.Appointments.Cast<BrilelinMeeting>().Count(m => !m.needupload));
             var kept = Proc(phone, 301, BrilelinGlobals.g_userID).Cast<DataRow>().ToDictionary(r => r[0].ToString());
             Assert.Equal(2, kept.Count);

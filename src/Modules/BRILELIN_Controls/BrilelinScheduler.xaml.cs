@@ -111,6 +111,7 @@ namespace ValroNia.Modules.BRILELINControls
             var _parameterlist = new List<string>();
             SpinnerView("ON");
             _parameterlist.Add(BrilelinGlobals.g_userID);
+            await BrilelinDFunctions.BrilelinGetDataProc(301, _parameterlist);
             returndata = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
             await _controlPage.Navigation.PushAsync(new BrilelinSchedulerPage(this, returndata));
             SpinnerView("OFF");

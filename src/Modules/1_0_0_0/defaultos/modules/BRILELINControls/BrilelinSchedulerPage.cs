@@ -177,11 +177,13 @@ namespace ValroNia.Modules.BRILELINControls
             p_entryCancelBtn.HorizontalTextAlignment = TextAlignment.Center;
             p_entryCancelBtn.VerticalTextAlignment = TextAlignment.Center;
             
+            p_entrySaveBtn.GestureRecognizers.Remove(p_entrySaveTap);
             p_entrySaveTap = new TapGestureRecognizer();
             p_entrySaveTap.Tapped += PositveClose;
             p_entrySaveTap.NumberOfTapsRequired = 1;
             p_entrySaveBtn.GestureRecognizers.Add(p_entrySaveTap);
 
+            p_entryCancelBtn.GestureRecognizers.Remove(p_entryCancelTap);
             p_entryCancelTap = new TapGestureRecognizer();
             p_entryCancelTap.Tapped += CancelClose;
             p_entryCancelTap.NumberOfTapsRequired = 1;
@@ -209,6 +211,7 @@ namespace ValroNia.Modules.BRILELINControls
             p_entryHeaderDeleteBtn.BrilelinIconFontSize = 20;
             p_entryHeaderDeleteBtn.BrilelinIconColor = Xamarin.Forms.Color.White;
             p_entryHeaderDeleteBtn.BrilelinBackGroundColor = Xamarin.Forms.Color.CornflowerBlue;
+            p_entryHeaderDeleteBtn.BrilelinBtnClick -= DeleteClose;
             p_entryHeaderDeleteBtn.BrilelinBtnClick += DeleteClose;
         }
 
@@ -593,8 +596,9 @@ namespace ValroNia.Modules.BRILELINControls
         async void SaveAppointments()
         {
             BrilelinApptPostCall pdbreturn = new BrilelinApptPostCall();
+            ObservableCollection<BrilelinMeeting> l_sending = new ObservableCollection<BrilelinMeeting>(p_AppointmentsList);
 
-            await System.Threading.Tasks.Task.Run(() => pdbreturn = BrilelinScreenDataCalls.BrilelinAppointmentSave(p_AppointmentsList));
+            await System.Threading.Tasks.Task.Run(() => pdbreturn = BrilelinScreenDataCalls.BrilelinAppointmentSave(l_sending));
             
             if (pdbreturn.IsthereData == true)
             {
@@ -602,14 +606,14 @@ namespace ValroNia.Modules.BRILELINControls
                 {
                     if (pdbreturn.dataSet.Tables[0].Rows[0].ItemArray[0].ToString() == "SUCCESS")
                     {
-                        foreach (BrilelinMeeting appnt in p_AppointmentsList)
+                        foreach (BrilelinMeeting appnt in l_sending)
                         {
                             appnt.needupload = false;
                         }
 
                         for (int i = 0;i<p_AppointmentsList.Count;i++)
                         {
-                            if (p_AppointmentsList[i].deleterec==true)
+                            if (p_AppointmentsList[i].deleterec==true && p_AppointmentsList[i].needupload==false)
                             {
                                 p_AppointmentsList.RemoveAt(i);
                                 i--;
