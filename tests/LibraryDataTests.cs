@@ -71,6 +71,41 @@ namespace ValroNia.Tests
             Assert.Equal((200, 200), Size(thumb));
             Assert.Equal(thumb, File.ReadAllBytes(OnServer(key + ".thumb")));
             Assert.IsNotType<BrilelinImageButtonEditor>(phone.CurrentPage);
+
+            // Deleted on a page of its own, after a group of images was loaded.
+            var group = Guid.NewGuid().ToString();
+            phone.Do(async () =>
+            {
+                await BrilelinImagesCalls.BrilelinQuickSaveThumbNew(PngBytes(8, 8), new EISAPIWebFENRINORImageQueryItem { azurekey = Guid.NewGuid().ToString(), groupid = group });
+                await BrilelinDFunctions.BrilelinGetDataProc(10, [group]);
+            });
+            phone.Do(button.SendClicked);
+            phone.Run("tap Delete");
+            Assert.DoesNotContain("error:", phone.Run("tap Yes"));
+            Assert.False(File.Exists(full));
+        }
+
+        [Fact]
+        public void GalleryByJobOffersTheImageGroupsOfTheJob()
+        {
+            using var phone = new Phone();
+            var job = Guid.NewGuid().ToString();
+            phone.Do(async () =>
+            {
+                foreach (var table in new[] { "fenrinor_client_info_hh", "fenrinor_application", "fenrinor_client_info_hh" })
+                    await BrilelinImagesCalls.BrilelinQuickSaveThumbNew(PngBytes(8, 8), new EISAPIWebFENRINORImageQueryItem { azurekey = Guid.NewGuid().ToString(), tablename = table, jobid = job });
+                await BrilelinDFunctions.BrilelinGetDataProc(2, ["none"]);   // a call for something else before
+            });
+            var gallery = new BrilelinImageBoxGallary
+            {
+                BrilelinViewGallerybyJob = true, BrilelinViewGalleryMode = true, BrilelinBlobID = job, BrilelinGroupID = job,
+                BrilelinMainGrid = new BrilelinGrid(), BrilelinSpinner = new BrilelinSpinner()
+            };
+            phone.Do(() => { gallery.BrilelinPageControl = new BrilelinContentPage { Content = gallery }; Application.Current.MainPage.Navigation.PushAsync(gallery.BrilelinPageControl); });
+            phone.Do(() => Tap(gallery, 1));
+            var page = Assert.IsType<BrilelinImageGallaryPage>(phone.CurrentPage);
+            Assert.Equal(["Select Group", "fenrinor_client_info_hh", "fenrinor_application"], page._dd_category.DaldeNexList.Select(o => o.display));
+            Assert.Equal(2, phone.Run("pick \"Image Groups\" fenrinor_client_info_hh").Split("(picture)").Length - 1);
         }
 
         [Fact]

@@ -211,6 +211,11 @@ class DataStore
                 var found = n == 10 ? ImagesOf(db, i => v1 != "" && (string)i["groupid"] == v1)
                     : ImagesOf(db, i => (string)i["jobid"] == v1 && (v2 == "" || (string)i["tablename"] == v2) && (v[2] == "" || (string)i["subcategory"] == v[2]));
                 return found.Any() ? DataSet(Rows(found.Select(ImageRow))) : NotFound;
+            case 997: // image groups of a job (gallery by job), one a table: [table, table, "", subcategory "" for all] as a list's dd_id, dd_text, option1, option2
+                return DataSet(Rows(ImagesOf(db, i => (string)i["jobid"] == v1).Select(i => (string)i["tablename"]).Distinct().Select(t => new JObject
+                {
+                    ["dd_id"] = t, ["dd_text"] = t, ["option1"] = "", ["option2"] = ""
+                })));
             case 11: // don't have documents: [app, 0|1]
                 if (app == null) return NotFound;
                 app.NoDocs = v2 == "1";

@@ -506,7 +506,7 @@ namespace ValroNia.Modules.BRILELINControls
             }
             if (pdbreturn.dataSet.Tables[0].Rows[0].ItemArray[0].ToString() != "0")
             {
-                if (pdbreturn.dataSet.Tables[0].Rows[0].ItemArray[1].ToString() != "")
+                if (pdbreturn.dataSet.Tables[0].Rows[0].ItemArray[1].ToString() != "" && BrilelinImageBoxGallayControl != null)
                 {
                     BrilelinImageBoxGallayControl.BrilelinBlobID = pdbreturn.dataSet.Tables[0].Rows[0].ItemArray[1].ToString();
                     BrilelinImageBoxGallayControl.BrilelinLoadImage();

@@ -201,6 +201,7 @@ namespace ValroNia.Modules.BRILELINControls
                     {
                         var castmethodlist = new List<string>();
                         castmethodlist.Add(BrilelinBlobID);
+                        await DaldeNexfunctons.BrilelinDFunctions.BrilelinGetDataProc(997, castmethodlist);
                         System.Data.DataSet ds = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall.dataSet;
                         this.BrilelinDDataList = BrilelinScreenGenStruct.BrilelinConvertSettoList(ds, 0, "Select Group");
                     }
