@@ -514,7 +514,22 @@ namespace ValroNia.Modules.BRILELINControls
                     , _BrilelinSpinnerWindow
                     );
                 _lastcamerapix = new List<BrilelinImage>();
-                await SaveThumbNailFull(p_PictureRoll, p_control_holder.BrilelinFullSizeOnly);
+                try
+                {
+                    await SaveThumbNailFull(p_PictureRoll, p_control_holder.BrilelinFullSizeOnly);
+                }
+                catch
+                {
+                    // not saved: the photo does not count as taken, the page is freed and the user told
+                    p_PictureRoll.Clear();
+                    ScreenGenFunctions.BrilelinScreenGenStruct.BrilelinSpinMode(
+                        "OFF"
+                        , "Saving Camera Picture"
+                        , "Image Downloads"
+                        , _BrilelinSpinnerWindow
+                        );
+                    await DisplayAlert("Issue", "Issue with saving - Please retry", "OK");
+                }
                 
             }
 
@@ -577,17 +592,19 @@ namespace ValroNia.Modules.BRILELINControls
 
                 if (orientation != SkiaSharp.SKEncodedOrigin.TopLeft)
                 {
+                    // clockwise turn that stands the picture up: 180 when upside-down, 270 when turned counter-clockwise, else 90
+                    float p_turn = orientation == SkiaSharp.SKEncodedOrigin.BottomRight ? 180 : orientation == SkiaSharp.SKEncodedOrigin.LeftBottom ? 270 : 90;
                     origbitmap = SkiaSharp.SKBitmap.Decode(p_tempfull);
-                    origImageInfo = new SkiaSharp.SKImageInfo(origbitmap.Height, origbitmap.Width);
+                    origImageInfo = p_turn == 180 ? new SkiaSharp.SKImageInfo(origbitmap.Width, origbitmap.Height) : new SkiaSharp.SKImageInfo(origbitmap.Height, origbitmap.Width);
                     decode_Surface = SkiaSharp.SKSurface.Create(origImageInfo);
 
                     workingpaint = new SkiaSharp.SKPaint();
                     workingpaint.IsAntialias = true;
                     workingpaint.FilterQuality = SkiaSharp.SKFilterQuality.High;
 
-                    decode_Surface.Canvas.Translate(origbitmap.Height, 0);
-                    decode_Surface.Canvas.RotateDegrees(90);
-                    decode_Surface.Canvas.DrawBitmap(origbitmap, new SkiaSharp.SKPoint(), null);
+                    decode_Surface.Canvas.Translate(origImageInfo.Width / 2f, origImageInfo.Height / 2f);
+                    decode_Surface.Canvas.RotateDegrees(p_turn);
+                    decode_Surface.Canvas.DrawBitmap(origbitmap, new SkiaSharp.SKPoint(-origbitmap.Width / 2f, -origbitmap.Height / 2f), null);
                     decode_Surface.Canvas.Flush();
 
                     data = decode_Surface.Snapshot().Encode(SkiaSharp.SKEncodedImageFormat.Png, 100);
