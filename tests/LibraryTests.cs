@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Enums;
@@ -161,7 +162,7 @@ namespace ValroNia.Tests
             using var phone = new Phone();
             var custom = Host(phone, new BrilelinCustomPicker
             {
-                BrilelinLabelText = "Language", BrilelinListProc = 101, BrilelinColToShow = "1", BrilelinColWidths = "100", BrilelinRowToShow = 2,
+                BrilelinLabelText = "Language", BrilelinListProc = 101, BrilelinColToShow = "1", BrilelinColWidths = "100",
                 DaldeNexList = Options("English", "Spanish", "Other"), BrilelinSpinnerWindow = new BrilelinSpinner()   // the host page's spinner
             });
             var raised = 0;
@@ -196,6 +197,15 @@ namespace ValroNia.Tests
             phone.Do(() => InPopup<SfPicker>().SendSelect("", "1", "2", ".", "5"));
             phone.Run("tap OK");
             Assert.Equal(("012.5", "12.5", 1), (number.BrilelinPickerValue, number.BrilelinPickerText, raised));
+            Assert.Equal(("012.5", "12.5"), ((string)number.GetValue(BrilelinNumberPicker.BrilelinPickerValueProperty), (string)number.GetValue(BrilelinNumberPicker.BrilelinPickerTextProperty)));   // what two-way bindings hand on
+            var whole = Host(phone, new BrilelinNumberPicker { BrilelinLabelText = "Count", BrilelinNumberPickerType = BrilelinNumberPickerType.NoDecimal });
+            phone.Do(() => Tap(whole));
+            phone.Run("tap OK");   // the wheels as they start
+            Assert.Equal(("0000", "0"), (whole.BrilelinPickerValue, whole.BrilelinPickerText));
+            phone.Do(() => { CultureInfo.CurrentCulture = new CultureInfo("de-DE"); Tap(number); });   // comma for decimals, period for thousands
+            phone.Do(() => InPopup<SfPicker>().SendSelect("", "1", "2", ".", "5"));
+            phone.Run("tap OK");
+            Assert.Equal(("012.5", "12,5"), (number.BrilelinPickerValue, number.BrilelinPickerText));
         }
 
         [Fact]
@@ -206,6 +216,10 @@ namespace ValroNia.Tests
             phone.Do(() => Tap(date));
             phone.Do(() => InPopup<SfCalendar>().SendSelectDate(new DateTime(2025, 3, 14)));
             phone.Run("tap OK");
+            Assert.Equal(new DateTime(2025, 3, 14).ToShortDateString(), date.BrilelinPickerValue);
+            phone.Do(() => Tap(date));
+            phone.Do(() => InPopup<SfCalendar>().SendSelectDate(new DateTime(2025, 4, 1)));
+            phone.Run("tap Cancel");
             Assert.Equal(new DateTime(2025, 3, 14).ToShortDateString(), date.BrilelinPickerValue);
         }
 
@@ -225,7 +239,7 @@ namespace ValroNia.Tests
         {
             using var phone = new Phone();
             var radio = Host(phone, new BrilelinRadioButtonGroup { BrilelinLabelText = "Fuel", DaldeNexList = Options("Gas", "Oil") });
-            phone.Do(() => { radio.BrilelinRadioGroupLoad(); radio.BrilelinSETDataValue = "1"; });
+            phone.Do(() => { radio.BrilelinRadioGroupLoad(); radio.BrilelinRadioGroupLoad(); radio.BrilelinSETDataValue = "1"; });   // options loaded again
             phone.Do(() => All(radio).OfType<SfRadioButton>().Single(r => r.Text == "Oil").SendClicked());
             Assert.Equal(("2", "Oil"), (radio.BRILELINRadioID(), radio.BRILELINRadioText()));
         }
@@ -241,6 +255,10 @@ namespace ValroNia.Tests
             phone.Run("enter \"Room name?\" Kitchen");
             phone.Run("tap OK");
             Assert.Equal(("OK", "Kitchen", 1), (box.BrilelinButtonReturnValue, box.BrilelinEntryValue, raised));
+            box.BrilelinButtonView = BrilelinMessageButtonMode.YesNoCancel;
+            phone.Do(box.BrilelinMessageBoxVisible);
+            phone.Run("tap No");
+            Assert.Equal("NO", box.BrilelinButtonReturnValue);
         }
 
         [Fact]
@@ -254,6 +272,27 @@ namespace ValroNia.Tests
                 .Select(t => new BrilelinButton { BrilelinButtonStateMode = BrilelinButtonState.Text, BrilelinLabelText = t }).ToList());
             phone.Run("tap Walls");
             Assert.Equal((1, tabs.BrilelinTabButtonCollection[1]), (tabs.BrilelinSelectionIndex, selected));
+        }
+
+        // Issue 24 (part A)
+        [Fact]
+        public void EntryWithFirstLetterMaskCapitalisesTheFirstLetter()
+        {
+            using var phone = new Phone();
+            var entry = Host(phone, new BrilelinEntry { BrilelinLabelText = "Name", BrilelinMask = BrilelinMaskValues.FirstLetter });
+            phone.Run("enter Name jANE");
+            Assert.Equal("Jane", entry.BrilelinEntryValue);
+        }
+
+        [Fact]
+        public void PopupOpenedAgainShowsOnlyItsButtons()
+        {
+            using var phone = new Phone();
+            var popup = Host(phone, new BrilelinPopup { BrilelinPopUpTitle = "Save?", BrilelinButtonCount = 2, BrilelinButton1Text = "Yes", BrilelinButton2Text = "No" });
+            phone.Do(popup.BrilelinPopOpen);
+            phone.Run("tap Yes");
+            phone.Do(() => { popup.BrilelinPopUpTitle = "Saved"; popup.BrilelinButtonCount = 1; popup.BrilelinButton1Text = "OK"; popup.BrilelinPopOpen(); });
+            Assert.Equal(new[] { "OK" }, All(popup.PopupView).OfType<BrilelinButton>().Select(b => b.BrilelinLabelText));
         }
     }
 }

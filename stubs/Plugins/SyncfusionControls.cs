@@ -93,8 +93,8 @@ namespace Syncfusion.SfPicker.XForms
         public object ItemsSource
         {
             get => itemsSource;
-            // The wheels start on the first item of each column.
-            set { itemsSource = value; if (SelectedItem == null && Columns is { } c && c.All(x => x.Count > 0)) SelectedItem = Multi ? new ObservableCollection<object>(c.Select(x => x[0])) : c[0][0]; }
+            // The wheels start on the first item of each column; as in Syncfusion's picker, SelectedItem stays null until a wheel is turned.
+            set { itemsSource = value; }
         }
         public object SelectedItem { get; set; }
         public bool IsOpen { get; set; }

@@ -101,7 +101,7 @@ namespace ValroNia.Modules.BRILELINControls
                 tapper2.VerticalOptions = LayoutOptions.FillAndExpand;
                 tapper2.CornerRadius = 0;
                 tapper2.Margin = 0;
-                tapper2.BrilelinBtnClick += TapperClose;
+                tapper2.BrilelinBtnClick += TapperCancel;
 
                 footergrid.Children.Add(tapper, 0, 1, 0, 1);
                 footergrid.Children.Add(tapper2, 1, 2, 0, 1);
@@ -231,6 +231,10 @@ namespace ValroNia.Modules.BRILELINControls
                 _datelbl.Text = _dateLong.ToLongDateString();
                 _BrilelinDate = _dateLong.ToShortDateString();
             }
+            pPopUp.IsOpen = false;
+        }
+        public void TapperCancel(object sender, EventArgs args)
+        {
             pPopUp.IsOpen = false;
         }
         public void TapperClear(object sender, EventArgs args)

@@ -483,9 +483,8 @@ namespace ValroNia.Modules.BRILELINControls
                     BrilelinEntryTextLoopCheck = true;
                     if (_entry.Text != "")
                     {
-                        _entry.Text = _entry.Text.Substring(0, 1).ToUpper() + _entry.Text.Substring(1);
+                        _entry.Text = _entry.Text.Substring(0, 1).ToUpper() + _entry.Text.Substring(1).ToLower();
                     }
-                    _entry.Text = _entry.Text.ToLower();
                     BrilelinEntryTextLoopCheck = false;
                     break;
                 default:

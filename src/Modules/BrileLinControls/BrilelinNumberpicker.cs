@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -267,7 +268,6 @@ namespace ValroNia.Modules.BRILELINControls
                 Numbers.Add(p1000);
                 Numbers.Add(p0100);
                 Numbers.Add(p0010);
-                Numbers.Add(p0010);
                 Numbers.Add(p0001);
             }
 
@@ -399,7 +399,7 @@ namespace ValroNia.Modules.BRILELINControls
 
         public void OKClick(object sender, EventArgs args)
         {
-            ObservableCollection<object> datacollection =  (ObservableCollection<object>)pPopUp.SelectedItem;
+            ObservableCollection<object> datacollection =  (ObservableCollection<object>)pPopUp.SelectedItem ?? new ObservableCollection<object>(Numbers.Select(p => ((ObservableCollection<object>)p)[0])); // no wheel turned: the first items shown
             string _numberStr = "";
             Decimal _number = 0;
 
@@ -412,12 +412,14 @@ namespace ValroNia.Modules.BRILELINControls
 
             }
 
-            _number = Decimal.Parse(_numberStr);
+            _number = Decimal.Parse(_numberStr, System.Globalization.CultureInfo.InvariantCulture); // the wheels give a period
 
 
             _Numberlbl.Text = _number.ToString();
+            SetValue(BrilelinPickerTextProperty, _Numberlbl.Text);
 
             _BrilelinNumber = _numberStr;
+            SetValue(BrilelinPickerValueProperty, _numberStr);
 
             pPopUp2.IsOpen = false;
 

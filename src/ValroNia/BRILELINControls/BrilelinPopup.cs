@@ -267,6 +267,7 @@ namespace ValroNia.Modules.BRILELINControls
             _messageGrid.ColumnDefinitions.Clear();
             _footerGrid.RowDefinitions.Clear();
             _footerGrid.ColumnDefinitions.Clear();
+            _footerGrid.Children.Clear();
             _messageGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(BrilelinHeadPert, GridUnitType.Star) });  // header
             _messageGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(BrilelinMiddelPert, GridUnitType.Star) }); // message
             _messageGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(BrilelinFooterPert, GridUnitType.Star) }); // button row

@@ -61,6 +61,7 @@ namespace ValroNia.Modules.BRILELINControls
         {
 
             _sfradiogroup.Children.Clear(); 
+            _brilelinRadioButArray.Clear();
             _sfradiogroup.Children.Add(_label);
             foreach (BrilelinFieldOptions eo in _BrilelinSelectList)
             {

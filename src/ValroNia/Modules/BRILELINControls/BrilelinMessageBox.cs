@@ -219,7 +219,7 @@ namespace ValroNia.Modules.BRILELINControls
                     p_yesbtn.GestureRecognizers.Add(p_yestapevent);
 
                     p_nobtn = new Label();
-                    p_nobtn.Text = "Cancel";
+                    p_nobtn.Text = "No";
                     p_nobtn.FontAttributes = FontAttributes.Bold;
                     p_nobtn.BackgroundColor = Color.CornflowerBlue;
                     p_nobtn.TextColor = Color.White;

@@ -671,6 +671,7 @@ namespace ValroNia.Modules.BRILELINControls
             int popRowToShow = 0;
             string pTemp = "";
             string pTemp1 = "";
+            string pTemp2 = "0";
 
 
             StackLayout BrilelinHeaderLayout = new StackLayout();
@@ -765,7 +766,7 @@ namespace ValroNia.Modules.BRILELINControls
 
             if (_BrilelinMainList.Tables.Count > 1)
             {
-                pTemp = _BrilelinMainList.Tables[1].Rows[0].ItemArray[0].ToString();
+                pTemp2 = _BrilelinMainList.Tables[1].Rows[0].ItemArray[0].ToString();
                 pTemp = _BrilelinMainList.Tables[1].Rows[0].ItemArray[1].ToString();
                 pTemp1 = _BrilelinMainList.Tables[1].Rows[0].ItemArray[2].ToString();
             }
@@ -791,7 +792,7 @@ namespace ValroNia.Modules.BRILELINControls
 
             if (_BrilelinRowToShow == 0)
             {
-                popRowToShow = int.Parse(pTemp1);
+                popRowToShow = int.Parse(pTemp2);
             }
             else
             {
