@@ -229,6 +229,9 @@ namespace ValroNia.Tests
             using var phone = new Phone();
             var time = Host(phone, new BrilelinTimePicker { BrilelinLabelText = "Start" });
             phone.Do(() => Tap(time));
+            phone.Run("tap OK");   // no wheel turned
+            Assert.Equal("01:00 AM", time.BrilelinPickerValue);
+            phone.Do(() => Tap(time));
             phone.Do(() => All(time).OfType<SfPicker>().Single().SendSelect("10", "30", "PM"));
             phone.Run("tap OK");
             Assert.Equal(("10:30 PM", "10:30 PM"), (time.BrilelinPickerValue, time.BrilelinPickerText));

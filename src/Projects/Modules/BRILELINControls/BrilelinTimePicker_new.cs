@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using ValroNia.Modules.ScreenGenFunctions;
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace ValroNia.Modules.BRILELINControls
 {
@@ -216,7 +217,7 @@ namespace ValroNia.Modules.BRILELINControls
 
         public void OKClick(object sender, EventArgs args)
         {
-            ObservableCollection<Object> innertime = (ObservableCollection<Object>)pPopUp.SelectedItem;
+            ObservableCollection<Object> innertime = (ObservableCollection<Object>)pPopUp.SelectedItem ?? new ObservableCollection<object>(Time.Select(p => ((ObservableCollection<object>)p)[0])); // no wheel turned: the first items shown
             string pickertime = "";
 
             pickertime = innertime[0].ToString() + ":" + innertime[1].ToString() + " " + innertime[2].ToString();
