@@ -183,6 +183,8 @@ namespace ValroNia.Tests
             phone.Run("tap Week");
             phone.Run("tap OK");
             Assert.Equal(("2", "Week", 1), (resize.BrilelinPickerValue, resize.BrilelinPickerText, raised));
+            phone.Do(() => resize.BrilelinMandatory = true);
+            Assert.Equal(Color.FromHex("#c0d3f7"), resize.BackgroundColor);
         }
 
         [Fact]
@@ -254,6 +256,57 @@ namespace ValroNia.Tests
                 .Select(t => new BrilelinButton { BrilelinButtonStateMode = BrilelinButtonState.Text, BrilelinLabelText = t }).ToList());
             phone.Run("tap Walls");
             Assert.Equal((1, tabs.BrilelinTabButtonCollection[1]), (tabs.BrilelinSelectionIndex, selected));
+            phone.Do(() => tabs.BrilelinSelectedBackGroundColor = Color.Red);   // the selected tab takes it, the bar keeps its own
+            Assert.Equal((Color.Red, Color.White), (((BrilelinButton)selected).BrilelinBackGroundColor, ((View)((View)selected).Parent).BackgroundColor));
+            phone.Do(() =>
+            {
+                tabs.BrilelinButtonFixed = true;
+                tabs.BrilelinTabButtonCollection = tabs.BrilelinTabButtonCollection;   // now spread evenly
+                tabs.BrilelinTabButtonCollection = new List<BrilelinButton> { new BrilelinButton { BrilelinButtonStateMode = BrilelinButtonState.Text, BrilelinLabelText = "Doors" } };
+            });
+            Assert.DoesNotContain("Walls", phone.Show());   // the earlier tabs are gone
+        }
+
+        // issue 24 part B
+
+        [Fact]
+        public void GroupBoxDrawnAgainShowsEachControlOnce()
+        {
+            using var phone = new Phone();
+            var box = Host(phone, new BrilelinGroupBox { BrilelinTitle = "Household", BrilelinGridRow = 2 });
+            phone.Do(() =>
+            {
+                box.BrilelinAddItem(new BrilelinCheckBox { BrilelinTitle = "Heat" }, 0, 0, 1, "CHECK", true);
+                box.BrilelinAddItem(new BrilelinCheckBox { BrilelinTitle = "Water" }, 1, 0, 1, "CHECK");
+                box.BrilelinGroupBoxDraw();
+                box.BrilelinGroupBoxDraw();
+            });
+            Assert.Equal("Household\n[ ] Heat\n[ ] Water", phone.Show().Split('\n', 2)[1]);
+        }
+
+        [Fact]
+        public void IconsFollowSettingsMadeAfterTheirIcon()
+        {
+            using var phone = new Phone();
+            var check = Host(phone, new BrilelinCheckBox { BrilelinTitle = "Heat" });
+            phone.Do(() => { check.BrilelinMainColor = Color.Red; check.BrilelinDuoColor = Color.Green; });
+            var icon = All(check).OfType<BrilelinIconLabel>().Single();
+            var drawn = All(icon).OfType<Image>().Select(i => ((FontImageSource)i.Source).Color);
+            Assert.Equal(new[] { Color.Red, Color.Green }, drawn);
+            phone.Do(() => icon.BrilelinHeightRequest = 50);
+            Assert.Contains(All(icon).OfType<View>(), v => v.HeightRequest == 50 && All(v).OfType<Image>().Any(i => i.Source != null));
+            var item = new BrilelinTopScreenMenuItem { BrilelinIconString = "N" };
+            item.BrilelinFontFamily = BrilelinFontFamilyOptions.DALDENEX;
+            Assert.Equal("DALDENEX.ttf#DALDENEX", ((FontImageSource)item.IconImageSource).FontFamily);
+        }
+
+        [Fact]
+        public void ButtonWithoutAPictureShowsTheCameraDefault()
+        {
+            using var phone = new Phone();
+            var button = Host(phone, new BrilelinButton());
+            phone.Do(button.CheckSource);
+            Assert.Equal(Color.LightGray, button.BrilelinBackGroundColor);
         }
     }
 }

@@ -102,13 +102,13 @@ namespace ValroNia.Modules.BRILELINControls
         public Color BrilelinMainColor
         {
             get { return _MainColor; }
-            set { _MainColor = value; }
+            set { _MainColor = value; _sfcheckbox.BrilelinIconColor = _MainColor; }
         }
 
         public Color BrilelinDuoColor
         {
             get { return _DuoColor; }
-            set { _DuoColor = value; }
+            set { _DuoColor = value; _sfcheckbox.BrilelinIconDuoColor = _DuoColor; }
         }
 
         private void BrilelinChecked(object sender, EventArgs e)

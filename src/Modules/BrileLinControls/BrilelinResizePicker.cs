@@ -471,11 +471,11 @@ namespace ValroNia.Modules.BRILELINControls
 
                 if (value == true)
                 {
-                    _frame.BackgroundColor = Color.FromHex("#c0d3f7");
+                    BackgroundColor = Color.FromHex("#c0d3f7");
                 }
 
                 else
-                    _frame.BackgroundColor = Color.FromHex("#e1e1e1");
+                    BackgroundColor = Color.FromHex("#e1e1e1");
             }
         }
 

@@ -31,6 +31,7 @@ namespace ValroNia.Modules.BRILELINControls
         private List<BrilelinButton> _MenubtnCollection = new List<BrilelinButton>();
 
         private BrilelinStackLayout _mnuStack = new BrilelinStackLayout();
+        private BrilelinGrid _mnuGrid;
 
         public BrilelinStackLayout TabMainContentDiv = new BrilelinStackLayout();
 
@@ -54,9 +55,9 @@ namespace ValroNia.Modules.BRILELINControls
 
             //  Main Structure 
             _OverAllGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-            _OverAllGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(10,GridUnitType.Absolute) });       // ( 0 ) -- Button Group 
-            _OverAllGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(0, GridUnitType.Absolute) });       // ( 1 ) -- Content Header
-            _OverAllGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(90, GridUnitType.Absolute) });       // ( 2 ) -- Main Divider
+            _OverAllGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(10,GridUnitType.Star) });       // ( 0 ) -- Button Group 
+            _OverAllGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(0, GridUnitType.Star) });       // ( 1 ) -- Content Header
+            _OverAllGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(90, GridUnitType.Star) });       // ( 2 ) -- Main Divider
 
             _mnuStack.Orientation = StackOrientation.Horizontal;
             _mnuStack.BackgroundColor = _TabBackColor;
@@ -110,14 +111,14 @@ namespace ValroNia.Modules.BRILELINControls
         {
             if (_BrilelinContentHeader == true)
             {
-                _OverAllGrid.RowDefinitions[1].Height = new GridLength(10 , GridUnitType.Absolute);  
-                _OverAllGrid.RowDefinitions[2].Height = new GridLength(80 ,GridUnitType.Absolute); 
+                _OverAllGrid.RowDefinitions[1].Height = new GridLength(10 , GridUnitType.Star);  
+                _OverAllGrid.RowDefinitions[2].Height = new GridLength(80 ,GridUnitType.Star); 
 
             }
             else
             {                
-                _OverAllGrid.RowDefinitions[1].Height = new GridLength(0 ,GridUnitType.Absolute); 
-                _OverAllGrid.RowDefinitions[2].Height = new GridLength(90 , GridUnitType.Absolute); 
+                _OverAllGrid.RowDefinitions[1].Height = new GridLength(0 ,GridUnitType.Star); 
+                _OverAllGrid.RowDefinitions[2].Height = new GridLength(90 , GridUnitType.Star); 
             }
 
             
@@ -203,7 +204,13 @@ namespace ValroNia.Modules.BRILELINControls
             else
             {
 
+                if (_mnuGrid != null)
+                {
+                    _OverAllGrid.Children.Remove(_mnuGrid);
+                }
+                _mnuStack.Children.Clear();
                 BrilelinGrid wMenuGrid = new BrilelinGrid();
+                _mnuGrid = wMenuGrid;
                 wMenuGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
 
                 for (wL = 0; wL < _MenubtnCollection.Count; wL++)
@@ -293,7 +300,10 @@ namespace ValroNia.Modules.BRILELINControls
             get {   return _TabSelected;  }
             set {
                 _TabSelected = value;
-                _mnuStack.BackgroundColor = _TabSelected;
+                if (_SelectedButton != null && _BrilelinCancelBtnColorChange == false)
+                {
+                    _SelectedButton.BrilelinBackGroundColor = _TabSelected;
+                }
             }
         }
     }

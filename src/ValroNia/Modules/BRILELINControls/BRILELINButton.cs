@@ -291,7 +291,7 @@ namespace ValroNia.Modules.BRILELINControls
         }
         public string BrilelinSETDataValue
         {
-            get { return _BrilelinImageChange.ToString(); }
+            get { return _BrilelinImageChange; }
             set {
                 _BrilelinImageChange = "LOAD";
                 
@@ -493,7 +493,7 @@ namespace ValroNia.Modules.BRILELINControls
         //set image default
         public void CheckSource()
         {
-            string g_image = this.btn_image.Source.ToString();
+            string g_image = this.btn_image?.Source?.ToString();
             if ((g_image == "File: ")||(g_image == null))
             {
                 p_IconControlGrid = new BrilelinGrid();

@@ -98,6 +98,7 @@ namespace ValroNia.Modules.BRILELINControls
 
 
             _BrilelinControlVisible = false;
+            _Eisgrid.Children.Clear();
             _Eisgrid.RowDefinitions.Clear();
             _Eisgrid.ColumnDefinitions.Clear();
             ColumnDefinition pColdef = new ColumnDefinition();

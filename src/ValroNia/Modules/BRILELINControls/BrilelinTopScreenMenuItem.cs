@@ -130,6 +130,7 @@ namespace ValroNia.Modules.BRILELINControls
                 else
                     this._BrilelinFontFamilyString = BrilelinGlobals.g_fontawesomeString;
                 this._BrilelinFontFamily = value;
+                this.ResetIcon();
             }
         }
 

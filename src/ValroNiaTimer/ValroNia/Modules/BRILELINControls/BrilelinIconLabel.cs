@@ -201,7 +201,7 @@ namespace ValroNia.Modules.BRILELINControls
             set
             {
                 _BrilelinHeighRequest = value;
-                _BrilelinIcon.HeightRequest = _BrilelinHeighRequest;
+                _BrilelinImgGrid.HeightRequest = _BrilelinHeighRequest;
                 ResetIcon();
             }
 
@@ -222,7 +222,7 @@ namespace ValroNia.Modules.BRILELINControls
             set
             {
                 _BrilelinWidthRequest = value;
-                _BrilelinIcon.WidthRequest = _BrilelinWidthRequest;
+                _BrilelinImgGrid.WidthRequest = _BrilelinWidthRequest;
                 ResetIcon();
             }
 
