@@ -305,8 +305,6 @@ namespace ValroNia.Tests
             Assert.DoesNotContain("Walls", phone.Show());   // the earlier tabs are gone
         }
 
-        // issue 24 part B
-
         [Fact]
         public void GroupBoxDrawnAgainShowsEachControlOnce()
         {
@@ -347,7 +345,6 @@ namespace ValroNia.Tests
             Assert.Equal(Color.LightGray, button.BrilelinBackGroundColor);
         }
 
-        // Issue 24 (part A)
         [Fact]
         public void EntryWithFirstLetterMaskCapitalisesTheFirstLetter()
         {
