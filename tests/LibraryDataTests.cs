@@ -47,11 +47,18 @@ namespace ValroNia.Tests
             Assert.Equal((200, 300), Size(File.ReadAllBytes(file)));
             Assert.True(image.BrilelinNeedtoSave);
 
-            BrilelinGlobals.g_pageControls = [new BrilelinPageControlArray { pObject = image }];
+            // A photo whose file came out empty is refused by the server: it is not registered and waits to be sent again.
+            var empty = new BrilelinImage { BrilelinBlobID = Guid.NewGuid().ToString(), BrilelinGroupID = image.BrilelinGroupID, BrilelinNeedtoSave = true,
+                GetFilePathString = Path.Combine(DataServer.Temp(), "empty.png") };
+            File.WriteAllBytes(empty.GetFilePathString, []);
+            BrilelinGlobals.g_pageControls = [new BrilelinPageControlArray { pObject = image }, new BrilelinPageControlArray { pObject = empty }];
             await BrilelinImagesCalls.BRILELINImageToAzure(new BrilelinStackLayout(), "IMAGE", null);
             Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(OnServer(image.BrilelinBlobID)));
-            Assert.Contains(image.BrilelinBlobID, await Proc(10, image.BrilelinGroupID));
-            Assert.Empty(BrilelinGlobals.g_ImageArrayNotAzure);
+            var registered = await Proc(10, image.BrilelinGroupID);
+            Assert.Contains(image.BrilelinBlobID, registered);
+            Assert.DoesNotContain(empty.BrilelinBlobID, registered);
+            Assert.Equal([empty.BrilelinBlobID], BrilelinGlobals.g_ImageArrayNotAzure.Select(i => i.azurekey));
+            BrilelinGlobals.g_ImageArrayNotAzure.Clear();
         }
 
         [Fact]
@@ -71,6 +78,39 @@ namespace ValroNia.Tests
             Assert.Equal((200, 200), Size(thumb));
             Assert.Equal(thumb, File.ReadAllBytes(OnServer(key + ".thumb")));
             Assert.IsNotType<BrilelinImageButtonEditor>(phone.CurrentPage);
+        }
+
+        [Fact]
+        public void FullImageLoadsForBothEditorsAndIsFetchedAgainAfterAMiss()
+        {
+            using var phone = new Phone();
+            var key = Guid.NewGuid().ToString();
+            var button = new BrilelinImageButton { BrilelinDestination = "VIEWONLY", BrilelinBlobID = key, BrilelinThumbnail = true, BrilelinImgPath = BrilelinGlobals.g_imageplace_dir, BrilelinImgFileName = key + ".png" };
+            phone.Do(() => Show(button));
+            phone.Do(button.SendClicked);   // the server has no full image yet: nothing is kept
+            Assert.False(File.Exists(BrilelinGlobals.g_imageplace_fullview_dir + key + ".png"));
+            var bytes = File.ReadAllBytes(Png(OnServer(key), 120, 80));
+            phone.Run("back");
+            phone.Do(button.SendClicked);
+            Assert.Equal(bytes, File.ReadAllBytes(BrilelinGlobals.g_imageplace_fullview_dir + key + ".png"));
+
+            var (held, heldBytes) = Held(90, 60);
+            var image = new BrilelinImage { BrilelinBlobID = held, BrilelinThumbnail = true, GetFilePathString = BrilelinGlobals.g_imageplace_dir + held + ".png" };
+            phone.Do(() => Show(image));
+            phone.Do(() => Tap(image, 2));
+            Assert.DoesNotContain("error:", phone.Show());
+            Assert.Equal(heldBytes, File.ReadAllBytes(BrilelinGlobals.g_imageplace_full_dir + held + ".png"));
+            Assert.False(image.BrilelinThumbnail);
+        }
+
+        [Fact]
+        public async Task SingleSaveScreenIsDoneWhenAwaited()
+        {
+            BrilelinGlobals.g_currentScreenState = "ADD";
+            var name = new BrilelinPageControlArray { altKeyFound = true, altKeyName = "first_name", altKeyValue = "Jane", sproname = "sp_save_valronia_householdcontact" };
+            await BrilelinScreenDataCalls.SingleSaveScreen([name]);
+            Assert.Equal("GOOD", BrilelinGlobals.g_BrilelinServerCall.BrilelinSaveTableReturnString);
+            Assert.Contains("\"first_name\":\"Jane\"", (await Proc(4, BrilelinGlobals.g_currentScreenKey)).Replace(" ", ""));
         }
 
         [Fact]

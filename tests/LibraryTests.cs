@@ -140,6 +140,13 @@ namespace ValroNia.Tests
             picker.BrilelinPickerSelected += (s, e) => raised++;
             phone.Run("pick Heating Oil");
             Assert.Equal(("2", 1), (picker.BrilelinPickerValue, raised));
+            // filled from the rows of a procedure's data set
+            var set = new DataSet();
+            set.Tables.Add().Columns.AddRange([new DataColumn("dd_id"), new DataColumn("dd_text")]);
+            set.Tables[0].Rows.Add("7", "Wood");
+            phone.Do(() => BrilelinScreenDataCalls.FillPickerfromSetToList(set, picker));
+            phone.Run("pick Heating Wood");
+            Assert.Equal("7", picker.BrilelinPickerValue);
         }
 
         [Fact]
@@ -241,6 +248,26 @@ namespace ValroNia.Tests
             phone.Run("enter \"Room name?\" Kitchen");
             phone.Run("tap OK");
             Assert.Equal(("OK", "Kitchen", 1), (box.BrilelinButtonReturnValue, box.BrilelinEntryValue, raised));
+        }
+
+        [Fact]
+        public void ScreenToolbarNotesItemClicks()
+        {
+            using var phone = new Phone();
+            var page = new BrilelinContentPage { Title = "Job Overview" };
+            phone.Do(() => { Application.Current.MainPage.Navigation.PushAsync(page); BrilelinScreenGenStruct.BrilelinSetupTopToolbar(page); });
+            phone.Do(((ToolbarItem)page.ToolbarItems.Single()).SendClicked);
+            Assert.DoesNotContain("error:", phone.Show());
+        }
+
+        [Fact]
+        public void SpinnerThatKeepsTheScreenGoesOffOverItsGrid()
+        {
+            var (grid, spinner) = (new BrilelinGrid(), new BrilelinSpinner { BrilelinDontHideScreen = true });
+            spinner.BrilelinGridLink = grid;
+            BrilelinScreenGenStruct.BrilelinSpinMode("ON", "Loading", "Screen", spinner);
+            BrilelinScreenGenStruct.BrilelinSpinMode("OFF", "Loading", "Screen", spinner);
+            Assert.Equal((false, true), (spinner.IsVisible, grid.IsVisible));
         }
 
         [Fact]

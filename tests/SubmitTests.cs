@@ -1,5 +1,8 @@
 using System.IO;
 using System.Linq;
+using ValroNia.Example;
+using ValroNia.Pages;
+using Xamarin.Forms;
 using Xunit;
 
 namespace ValroNia.Tests
@@ -46,6 +49,10 @@ namespace ValroNia.Tests
                 Assert.Contains("== HelpForm\n(chevron-circle-left)\nHelp Video\n(video Playing https://player.vimeo.com/", output.After("tap question-circle", pages.Length - i));
                 Assert.StartsWith("> tap chevron-circle-left\n== " + pages[i], output.After("tap chevron-circle-left", pages.Length - i));
             }
+            // opened without its parent page
+            using var device = new Phone();
+            device.Do(() => Application.Current.MainPage.Navigation.PushAsync(new HelpForm()));
+            Assert.StartsWith("== LoadingPage", device.Run("tap chevron-circle-left"));
         }
     }
 }

@@ -82,7 +82,7 @@ namespace ValroNia.Pages
 
         async void BackBtnPressed(object sender, EventArgs e)
         {
-            await ParentPageObj.Navigation.PopAsync();
+            await (ParentPageObj ?? this).Navigation.PopAsync();
         }
     }
 }

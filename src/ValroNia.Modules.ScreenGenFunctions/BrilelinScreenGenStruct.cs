@@ -906,7 +906,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
         }
         public async static void NotesClick(Object sender, EventArgs e)
         {
-            BrilelinContentPage x = ((BrilelinButton)sender).BrilelinContentPage;
+            BrilelinContentPage x = ((BrilelinTopScreenMenuItem)sender).BrilelinContentPage;
         }
         public static void BrilelinSpinMode(string p_mode = "", string p_message = "", string p_title = "", BrilelinSpinner p_spinner=null)
         {
@@ -969,7 +969,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
                     }
                     else
                     {
-                        if(!p_spinner.BrilelinStackLayoutLink.IsVisible)
+                        if(p_spinner.BrilelinStackLayoutLink != null && !p_spinner.BrilelinStackLayoutLink.IsVisible)
                         {
                             p_spinner.BrilelinStackLayoutLink.IsVisible = true;
                         }

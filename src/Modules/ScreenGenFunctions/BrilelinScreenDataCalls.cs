@@ -45,7 +45,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
             }
         }
 
-        public static async void SingleSaveScreen(List<BrilelinPageControlArray> p_controls)
+        public static async Task SingleSaveScreen(List<BrilelinPageControlArray> p_controls)
         {
             BrilelinGlobals.g_BrilelinServerCall.BrilelinSaveTableReturnString = "";
             await BrilelinScreenSaveDB(p_controls);
@@ -54,7 +54,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
         public static void FillPickerfromSetToList(DataSet pdDataSet, BrilelinPicker p_picker, bool pNone = false)
         {
             List<BrilelinFieldOptions> listOptions = new List<BrilelinFieldOptions>();
-            if(pNone == false)
+            if(pNone == true)
             {
                 BrilelinFieldOptions lo = new BrilelinFieldOptions();
                 lo.display = " - N/A - ";

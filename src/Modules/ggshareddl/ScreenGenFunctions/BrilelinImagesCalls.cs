@@ -38,7 +38,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
 
             //------------------- open file or get file from azure
             // windows -  If the image is in the view mode - it is read-only=put it into its own folder as a temp then we can delete that folder 
-            if (((BrilelinImageButton)p_control).BrilelinEditorReadOnly)
+            if (p_editor.GetType().ToString().EndsWith("ButtonEditor") && ((BrilelinImageButton)p_control).BrilelinEditorReadOnly)
             {
                 p_fullFileName = BrilelinGlobals.g_imageplace_fullview_dir + tmpBlobID + ".png";
             }
@@ -85,11 +85,14 @@ namespace ValroNia.Modules.ScreenGenFunctions
                 tmp_CallImage = BrilelinGlobals.g_BrilelinServerCall.BrilelinImageMoveCallReturnp;
                 blobBytes = System.Convert.FromBase64String(tmp_CallImage.Base64Image);
 
-                // put in file - xam
-                var file = await folder.CreateFileAsync(p_fullFileName, CreationCollisionOption.ReplaceExisting);
-                using (Stream stream = await file.OpenAsync(XamStorage.FileAccess.ReadAndWrite))
+                // put in file - xam - only if the image was there
+                if (tmp_CallImage.status != "ERROR")
                 {
-                    stream.Write(blobBytes, 0, blobBytes.Length);
+                    var file = await folder.CreateFileAsync(p_fullFileName, CreationCollisionOption.ReplaceExisting);
+                    using (Stream stream = await file.OpenAsync(XamStorage.FileAccess.ReadAndWrite))
+                    {
+                        stream.Write(blobBytes, 0, blobBytes.Length);
+                    }
                 }
             }
             // set the graphic
@@ -113,7 +116,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
                     ((BrilelinImageButton)p_control).BrilelinImgPath = BrilelinGlobals.g_imageplace_full_dir;   // for others
                 }
                 ((BrilelinImageButton)p_control).BrilelinImgFileName = p_filename;
-                ((BrilelinImageButton)p_control).BrilelinThumbnail = false;
+                ((BrilelinImageButton)p_control).BrilelinThumbnail = blobBytes.Length == 0;   // no full image came - the next load fetches it again
                 ((BrilelinImageButtonEditor)p_editor).ImageFilled();
             }
             else
@@ -121,7 +124,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
                 ((BrilelinImage)p_control).BrilelinNativeImageControl.Source = tmp_image;
                 ((BrilelinImage)p_control).BrilelinImgPath = BrilelinGlobals.g_imageplace_full_dir;
                 ((BrilelinImage)p_control).BrilelinImgFileName = p_filename;
-                ((BrilelinImage)p_control).BrilelinThumbnail = false;
+                ((BrilelinImage)p_control).BrilelinThumbnail = blobBytes.Length == 0;
                 ((BrilelinImageEditor)p_editor).ImageFilled();
             }
 
@@ -383,7 +386,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
                     BrilelinGlobals.g_BrilelinServerCall.BrilelinImageMoveCallp = tmp_CallImage;
                     await BrilelinGlobals.g_BrilelinServerCall.GetDaldeNexImageMoveCall();
                     tmp_CallImage = BrilelinGlobals.g_BrilelinServerCall.BrilelinImageMoveCallReturnp;
-                    BrilelinGlobals.g_ImageArrayNotAzure[j_x].uploaded = true;
+                    BrilelinGlobals.g_ImageArrayNotAzure[j_x].uploaded = tmp_CallImage.status != "ERROR" && tmp_CallImage.status != "BAD";
                 }
                 catch
                 {
@@ -403,7 +406,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
             BrilelinImagePostCall tmp_call = new BrilelinImagePostCall();
             tmp_call.db_num = BrilelinGlobals.dbNum;
             tmp_call.callnumber = "1";
-            tmp_call.images = BrilelinGlobals.g_ImageArrayNotAzure;
+            tmp_call.images = BrilelinGlobals.g_ImageArrayNotAzure.FindAll(x => x.uploaded);
             tmp_call.userid = BrilelinGlobals.g_userID;
 
             //---------------------
