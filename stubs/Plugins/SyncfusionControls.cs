@@ -89,13 +89,8 @@ namespace Syncfusion.SfPicker.XForms
     public class SfPicker : View
     {
         View footerView;
-        object itemsSource;
-        public object ItemsSource
-        {
-            get => itemsSource;
-            // The wheels start on the first item of each column; as in Syncfusion's picker, SelectedItem stays null until a wheel is turned.
-            set { itemsSource = value; }
-        }
+        // The wheels start on the first item of each column; as in Syncfusion's picker, SelectedItem stays null until a wheel is turned.
+        public object ItemsSource { get; set; }
         public object SelectedItem { get; set; }
         public bool IsOpen { get; set; }
         public PickerMode PickerMode { get; set; }
