@@ -6,7 +6,6 @@ using ValroNia.Modules.BRILELINControls;
 using ValroNia.Modules.ScreenGenFunctions;
 using Syncfusion.Data.Extensions;
 using Xamarin.Forms;
-using ValroNia.Pages;
 
 namespace ValroNia.Pages
 {
@@ -110,7 +109,7 @@ namespace ValroNia.Pages
 
             lbl_dochead.Text = "Required Documents";
 
-            lbl_dochead.Margin = (Thickness)0;
+            lbl_dochead.Margin = 0;
             lbl_dochead.FontSize = BrilelinScreenGenStruct.AdjustFontSize(15);
             lbl_dochead.FontAttributes = FontAttributes.Bold;
 
@@ -321,11 +320,11 @@ namespace ValroNia.Pages
             }
             else
             {
-                SaveCheckBox();
+                OpenSignSubmit();
             }
         }
 
-        async void SaveCheckBox()
+        async void OpenSignSubmit()
         {
             await Navigation.PushAsync(new SignSubmit(null));
         }
@@ -341,8 +340,6 @@ namespace ValroNia.Pages
             sargs.Add(chkval.ToString());
 
             await BrilelinDFunctions.BrilelinGetDataProc(Enums.StoredProcedure.DontHaveDocs, sargs);
-
-            DaldeNexCall pCaller = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
 
 
         }

@@ -94,16 +94,7 @@ namespace ValroNia.Pages
                 p_args.Add(BrilelinGlobals.dbNum);
 
 
-                await ValroNia.Modules.DaldeNexfunctons.BrilelinDFunctions.BrilelinGetDataProc(Enums.StoredProcedure.Email, p_args);
-
-                DaldeNexCall rtCaller = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
-
-                if (rtCaller.IsthereData)
-                {
-                    var z = rtCaller.dataSet.Tables[0].Rows.Count;
-                }
-                
-                    
+                await BrilelinDFunctions.BrilelinGetDataProc(Enums.StoredProcedure.Email, p_args);
             }
         }
     }

@@ -70,7 +70,7 @@ namespace ValroNia.Pages
 
             MainGrid.MainGridBrilelinTitleBar.BrilelinTitleBarGen();
 
-            GetSalt();
+            GetPepper();
             BrilelinOnAppearingAfterEvent += OnAppearingAfterEvent;
 
             BrilelinInitEntryContentPage();
@@ -86,7 +86,7 @@ namespace ValroNia.Pages
             await Navigation.PushAsync(new HelpForm(this));
         }
 
-        private async void GetSalt()
+        private async void GetPepper()
         {
             await BrilelinGlobals.g_BrilelinServerCall.GetPepper();
         }
@@ -217,11 +217,6 @@ namespace ValroNia.Pages
                             }
 
                             break;
-                    }
-
-                    if (rtObj.GetType().Name == "BrilelinEntry")
-                    {
-                        var p = ((BrilelinEntry)rtObj).BrilelinMask;
                     }
 
                 }

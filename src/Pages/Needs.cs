@@ -230,7 +230,6 @@ namespace ValroNia.Pages
             if (pValues.Count > 2)
             {
                 await BrilelinDFunctions.BrilelinGetDataProc(Enums.StoredProcedure.SaveChk, pValues);
-                var dataResultStuff = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
             }
 
             pValues.Clear();
@@ -247,7 +246,6 @@ namespace ValroNia.Pages
             if (pValues.Count > 2)
             {
                 await BrilelinDFunctions.BrilelinGetDataProc(Enums.StoredProcedure.SaveChk, pValues);
-                var dataResultStuff = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
             }
 
             pValues.Clear();
@@ -264,7 +262,6 @@ namespace ValroNia.Pages
             if (pValues.Count > 2)
             {
                 await BrilelinDFunctions.BrilelinGetDataProc(Enums.StoredProcedure.SaveChk, pValues);
-                var dataResultStuff = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
             }
 
 

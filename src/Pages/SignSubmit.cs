@@ -102,7 +102,7 @@ namespace ValroNia.Pages
             pSignPad = new SignaturePadView();
             pSignPad.StrokeWidth = 2;
             pSignPad.StrokeColor = Color.Black;
-            ((SignaturePadView)pSignPad).BackgroundColor = Color.White;
+            pSignPad.BackgroundColor = Color.White;
 
             pGrid.Children.Add(BrilelinScroll, 1, 2, 0, 1);      //** [0]
             pGrid.Children.Add(pSignPad, 1, 2, 1, 2);      //** [1]
@@ -127,12 +127,12 @@ namespace ValroNia.Pages
             if (PreSaveProc(sender, e) == "GOOD")
             {
                 //** Save all checkbox and any data on the screen
-                SaveCheckBox();
+                SaveSignature();
                 await Navigation.PushAsync(new Ending());
             }
         }
 
-        private async void SaveCheckBox()
+        private async void SaveSignature()
         {
             if (BrilelinGlobals.g_signKey == "")
             {
@@ -166,13 +166,6 @@ namespace ValroNia.Pages
             pImageItem.subcategory = "sign";
 
             Stream results = await pSignPad.GetImageStreamAsync(SignatureImageFormat.Png, true, true);
-            //***** Setup up Post Call to Upload Image to Server
-
-            BrilelinImagePostCall mPassStruct = new BrilelinImagePostCall();
-            mPassStruct.db_num = BrilelinGlobals.dbNum;
-            mPassStruct.callnumber = "1";
-            mPassStruct.images = BrilelinGlobals.g_ImageArrayNotAzure;
-            mPassStruct.userid = BrilelinGlobals.g_userID;
 
             await BrilelinImagesCalls.BrilelinFullUpload(BrilelinImagesCalls.ToByteArray(results), pImageItem);
         }
