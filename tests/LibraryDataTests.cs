@@ -202,7 +202,7 @@ namespace ValroNia.Tests
             var (path, key, sound) = (Path.Combine(DataServer.Temp(), "note.m4a"), Guid.NewGuid().ToString(), RandomBytes(5000));
             File.WriteAllBytes(path, sound);
 
-            Assert.True(await BrilelinAudioCalls.BrilelinSIngleAudioToAzure(path, key));
+            Assert.True(await BrilelinAudioCalls.BrilelinSingleAudioToAzure(path, key));
             var blob = new byte[sound.Length + 10];
             Assert.Equal(sound.Length, await container.GetBlockBlobReference(key).DownloadToByteArrayAsync(blob, 0));
             Assert.Equal(sound, blob.Take(sound.Length));

@@ -31,13 +31,12 @@ namespace ValroNia.Modules.ScreenGenFunctions
             }
         }
 
-        public static async Task<bool> BrilelinSIngleAudioToAzure(string p_fileName, string pAzureKey)
+        public static async Task<bool> BrilelinSingleAudioToAzure(string p_fileName, string pAzureKey)
         {
             string p_file = "";
             string p_folder = "";
             Stream s = new MemoryStream();
-            string fullPath = p_fileName;
-            int slashIndex = fullPath.LastIndexOf("/");
+            int slashIndex = p_fileName.LastIndexOf("/");
             string folderPart = p_fileName.Substring(0, slashIndex);
             string namePart = p_fileName.Substring(slashIndex + 1);
             p_file = namePart;

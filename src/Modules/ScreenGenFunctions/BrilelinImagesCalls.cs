@@ -486,21 +486,21 @@ namespace ValroNia.Modules.ScreenGenFunctions
             DaldeNexCall tmp_Datacall = new DaldeNexCall();
 
             // gather the images
-            List<string> paramtit = new List<string>();
+            List<string> pValues = new List<string>();
             if (p_sendingGallaryPage.BrilelinViewGallerybyJob == true)
             {
                 pLoadMode = 998;
-                paramtit.Add(p_sendingGallaryPage.BrilelinBlobID);
-                paramtit.Add(p_tablename);
-                paramtit.Add(p_subcat);
+                pValues.Add(p_sendingGallaryPage.BrilelinBlobID);
+                pValues.Add(p_tablename);
+                pValues.Add(p_subcat);
             }
             else
             {
-                pLoadMode = 10;
-                paramtit.Add(p_groupid);
+                pLoadMode = (int)Enums.StoredProcedure.GetImages;
+                pValues.Add(p_groupid);
             }
 
-            await BrilelinDFunctions.BrilelinGetDataProc(pLoadMode, paramtit);
+            await BrilelinDFunctions.BrilelinGetDataProc(pLoadMode, pValues);
             tmp_Datacall = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
 
             if (tmp_Datacall.IsthereData == false)
@@ -687,7 +687,6 @@ namespace ValroNia.Modules.ScreenGenFunctions
         // save this file image to azure
         public static async Task<Boolean> BrilelinSingleImageToAzure(byte[] p_bytes, string pAzureKey)
         {
-            Stream pStream = new MemoryStream(p_bytes);
             BrilelinImageMoveCall tmp_CallImage = new BrilelinImageMoveCall();
             tmp_CallImage.azurekey = pAzureKey;
             tmp_CallImage.Base64Image = System.Convert.ToBase64String(p_bytes, 0,
@@ -760,9 +759,6 @@ namespace ValroNia.Modules.ScreenGenFunctions
         // quick save full image no begin end
         public static async Task BrilelinFullUpload(byte[] p_bytes, EISAPIWebFENRINORImageQueryItem p_item)
         {
-            List<EISAPIWebFENRINORImageQueryItem> tmp_image_list = new List<EISAPIWebFENRINORImageQueryItem>();
-            tmp_image_list.Add(p_item);
-
             BrilelinImageMoveCall tmp_CallImage = new BrilelinImageMoveCall();
 
             tmp_CallImage.azurekey = p_item.azurekey;
@@ -952,7 +948,6 @@ namespace ValroNia.Modules.ScreenGenFunctions
             j_param.Add(BrilelinGlobals.g_appID);
 
             await BrilelinDFunctions.BrilelinGetDataProc(Enums.StoredProcedure.UpdateDocsImage, j_param);
-            DaldeNexCall tmp_data_call = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
 
         }
         //--------------------------------------------

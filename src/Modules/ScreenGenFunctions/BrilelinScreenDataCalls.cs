@@ -211,8 +211,6 @@ namespace ValroNia.Modules.ScreenGenFunctions
                         vT = (BrilelinTimePicker)p_list[p_x].Control;
                         break;
                 }
-                DaldeNexCall vdbreturn = new DaldeNexCall();
-                List<string> pquerystings = new List<string>();
             }
         }
         
@@ -247,7 +245,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
         /////////////// BrilelinScreenFillDB
         //////////////
         ///  This sets the new values 
-        public static List<BrilelinFillException> BrilelinScreenFillDB(DaldeNexCall p_dbcall, List<BrilelinPageControlArray> pBrilelinGlobals)
+        public static List<BrilelinFillException> BrilelinScreenFillDB(DaldeNexCall p_dbcall, List<BrilelinPageControlArray> pPageControls)
         {
             BrilelinEntry vE = new BrilelinEntry();
             BrilelinPicker vP = new BrilelinPicker();
@@ -259,9 +257,9 @@ namespace ValroNia.Modules.ScreenGenFunctions
             for (int i = 0; i <= p_dbcall.dataSet.Tables[0].Columns.Count - 1; i++)
                 {
                     vfield = p_dbcall.dataSet.Tables[0].Columns[i].ColumnName;
-                    for (int c = 0; c <= pBrilelinGlobals.Count - 1; c++)
+                    for (int c = 0; c <= pPageControls.Count - 1; c++)
                     {
-                        BrilelinPageControlArray vitem = pBrilelinGlobals[c];
+                        BrilelinPageControlArray vitem = pPageControls[c];
                         if (vitem.FieldName == vfield)
                         {
                             string vtype = BrilelinGetControlName(vitem.pObject);
@@ -304,16 +302,16 @@ namespace ValroNia.Modules.ScreenGenFunctions
         }
 
         //////////// Clear all from a Screen 
-        public static void BrilelinClearScreenControlData(List<BrilelinPageControlArray> pBrilelinGlobals )
+        public static void BrilelinClearScreenControlData(List<BrilelinPageControlArray> pPageControls )
         {
             BrilelinEntry vE = new BrilelinEntry();
             BrilelinPicker vP = new BrilelinPicker();
             BrilelinTimePicker vT = new BrilelinTimePicker();
             BrilelinDatePicker vD = new BrilelinDatePicker();
             BrilelinCheckBox vC = new BrilelinCheckBox();
-            for (int p_x = 0; p_x <= pBrilelinGlobals.Count - 1; p_x++)
+            for (int p_x = 0; p_x <= pPageControls.Count - 1; p_x++)
             {
-                BrilelinPageControlArray vitem = pBrilelinGlobals[p_x];
+                BrilelinPageControlArray vitem = pPageControls[p_x];
                 if (vitem.FieldName != null)
                 {
                     string vtype = BrilelinScreenDataCalls.BrilelinGetControlName(vitem.pObject);
@@ -359,7 +357,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
         
 
         //////////////////////////// Screen Save Functions 
-        public static async Task BrilelinScreenSaveDB(List<BrilelinPageControlArray> pBrilelinGlobals)
+        public static async Task BrilelinScreenSaveDB(List<BrilelinPageControlArray> pPageControls)
         {
             String vUpdateValue = "";
             DaldeNexCall pdbreturn = new DaldeNexCall();
@@ -386,11 +384,11 @@ namespace ValroNia.Modules.ScreenGenFunctions
                 precordkey = BrilelinGlobals.g_currentScreenKey;
             }
 
-            for (int i = 0; i <= pBrilelinGlobals.Count - 1; i++)
+            for (int i = 0; i <= pPageControls.Count - 1; i++)
             {
 
                 
-                BrilelinPageControlArray vitem = pBrilelinGlobals[i];
+                BrilelinPageControlArray vitem = pPageControls[i];
                 if(vitem.altKeyFound == true)
                 {
 

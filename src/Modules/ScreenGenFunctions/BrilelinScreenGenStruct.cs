@@ -77,7 +77,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
             tt.Bottom = p_bottom * BrilelinGlobals.g_marginratio;
             return tt;
         }
-        public static void BrilelinAddControlArray(object p_obj, BrilelinFieldModel p_controlDef, List<BrilelinPageControlArray> pBrilelinGlobals, string pPage, bool pDataFill, BrilelinGroupBox p_box=null)
+        public static void BrilelinAddControlArray(object p_obj, BrilelinFieldModel p_controlDef, List<BrilelinPageControlArray> pPageControls, string pPage, bool pDataFill, BrilelinGroupBox p_box=null)
         {
             BrilelinPageControlArray temp = new BrilelinPageControlArray();
             temp.pObject = p_obj;
@@ -95,9 +95,9 @@ namespace ValroNia.Modules.ScreenGenFunctions
             temp.altKeyFound = false;
             temp.groupbox = p_box;
             temp.tablename = p_controlDef.table_name;
-            pBrilelinGlobals.Add(temp);
+            pPageControls.Add(temp);
         }
-        public static void BrilelinAddAltKeyArray(string pFieldName, string pValue, string pSproname, List<BrilelinPageControlArray> pBrilelinGlobals, string pPage)
+        public static void BrilelinAddAltKeyArray(string pFieldName, string pValue, string pSproname, List<BrilelinPageControlArray> pPageControls, string pPage)
         {
             BrilelinPageControlArray temp = new BrilelinPageControlArray();
             temp.Page = pPage;
@@ -105,7 +105,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
             temp.altKeyName = pFieldName;
             temp.sproname = pSproname;
             temp.altKeyFound = true;
-            pBrilelinGlobals.Add(temp);
+            pPageControls.Add(temp);
         }
 
         public static RowDefinitionCollection MakeRows(int p_need, int p_height, GridUnitType p_type)
@@ -129,13 +129,13 @@ namespace ValroNia.Modules.ScreenGenFunctions
             }
             return grid;
         }
-        public static void BrilelinRemoveControlArray(string pControlName, List<BrilelinPageControlArray> pBrilelinGlobals, string pPage)
+        public static void BrilelinRemoveControlArray(string pControlName, List<BrilelinPageControlArray> pPageControls, string pPage)
         {
-            for (int i = 0; i < pBrilelinGlobals.Count; i++)
+            for (int i = 0; i < pPageControls.Count; i++)
             {
-                if (pBrilelinGlobals[i].Name == pControlName && pBrilelinGlobals[i].Page == pPage)
+                if (pPageControls[i].Name == pControlName && pPageControls[i].Page == pPage)
                 {
-                    pBrilelinGlobals.RemoveAt(i);
+                    pPageControls.RemoveAt(i);
                     break;
                 }
             }
@@ -192,28 +192,28 @@ namespace ValroNia.Modules.ScreenGenFunctions
             }
             return tResult;
         }
-        public static Object BrilelinFindControlObject(string pControlName, List<BrilelinPageControlArray> pBrilelinGlobals, string pPage)
+        public static Object BrilelinFindControlObject(string pControlName, List<BrilelinPageControlArray> pPageControls, string pPage)
         {
             int tFoundIndex = -1;
             Object tResult = null;
-            for (int i = 0; i < pBrilelinGlobals.Count; i++)
+            for (int i = 0; i < pPageControls.Count; i++)
             {
-                if (pBrilelinGlobals[i].Name == pControlName && pBrilelinGlobals[i].Page == pPage)
+                if (pPageControls[i].Name == pControlName && pPageControls[i].Page == pPage)
                 {
                     tFoundIndex = i;
-                    tResult = pBrilelinGlobals[tFoundIndex].pObject;
+                    tResult = pPageControls[tFoundIndex].pObject;
                     break;
                 }
             }
 
             return tResult;
         }
-        public static int BrilelinFindControlIndex(string pControlName, List<BrilelinPageControlArray> pBrilelinGlobals, string pPage)
+        public static int BrilelinFindControlIndex(string pControlName, List<BrilelinPageControlArray> pPageControls, string pPage)
         {
             int tFoundIndex = -1;
-            for (int i = 0; i < pBrilelinGlobals.Count; i++)
+            for (int i = 0; i < pPageControls.Count; i++)
             {
-                if (pBrilelinGlobals[i].Name == pControlName && pBrilelinGlobals[i].Page == pPage)
+                if (pPageControls[i].Name == pControlName && pPageControls[i].Page == pPage)
                 {
                     tFoundIndex = i;
                     break;
@@ -298,7 +298,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
             tempdbcall.db_num = BrilelinGlobals.dbNum;
             EISAPIWebFENRINORQueryp t = new EISAPIWebFENRINORQueryp();
 
-            t.anumber = 3;
+            t.anumber = (int)Enums.StoredProcedure.ScreenGen;
             t.dbnum = BrilelinGlobals.dbNum;
             t.value1 = pPage;
             t.key = "t";
@@ -361,7 +361,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
             await Task.Run(() => BrilelinDFunctions.GetData(tempdbcall));
             return BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
         }
-        public static string BrilelinCreateScreen(StackLayout p_view, List<BrilelinPageControlArray> pBrilelinGlobals, string pPage, DaldeNexCall p_dbcall, List<BrilelinOptionValues> pOptionValue = null)
+        public static string BrilelinCreateScreen(StackLayout p_view, List<BrilelinPageControlArray> pPageControls, string pPage, DaldeNexCall p_dbcall, List<BrilelinOptionValues> pOptionValue = null)
         {
             BrilelinGlobals.g_disappearing_callback = false;
             BrilelinEntry tEntry = new BrilelinEntry();
@@ -373,7 +373,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
             BrilelinButton tButton = new BrilelinButton();
             List<BrilelinFieldModel> tPageControls = new List<BrilelinFieldModel>();
             List<BrilelinGroupModel> tPageGroups = new List<BrilelinGroupModel>();
-            pBrilelinGlobals.Clear();
+            pPageControls.Clear();
             int h = p_view.Children.Count;
             for(int n=0; n<h;n++)
             {
@@ -402,7 +402,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
                         string psproname = p_dbcall.dataSet.Tables[1].Rows[i]["sproname"].ToString();
                         if (psproname != "")
                         {
-                            BrilelinAddAltKeyArray(x.field, x.value, psproname, pBrilelinGlobals, pPage);
+                            BrilelinAddAltKeyArray(x.field, x.value, psproname, pPageControls, pPage);
                         }
                     }
                 }
@@ -980,7 +980,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
                     break;
             }
         }
-        public static void BrilelinTimerMenubtnSetup2(BrilelinButton pTimertoolbarItem, BrilelinContentPage p_page, bool BtnVisible=false)
+        public static void BrilelinTimerMenubtnSetup(BrilelinButton pTimertoolbarItem, BrilelinContentPage p_page, bool BtnVisible=false)
         {
             pTimertoolbarItem.BrilelinButtonStateMode = BrilelinButtonState.Icon;
             pTimertoolbarItem.BrilelinIconFontSize = AdjustFontSize(44);
