@@ -13,7 +13,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
     {
         public static Int32 BrilelinGetScreenData(string pPage, string p_mode)
         {
-            return 4;
+            return (int)Enums.StoredProcedure.GetApp;
         }
        
         public static string BrilelinGetNoteTitle(string pPage)

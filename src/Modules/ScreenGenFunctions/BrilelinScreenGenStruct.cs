@@ -237,7 +237,6 @@ namespace ValroNia.Modules.ScreenGenFunctions
         public static ContentPage BrilelinGetMenuItem(BRILELINMenuItems p_menuitems)
         {
             ContentPage x = null;
-            string pageName = p_menuitems.PageName;
             return x;
         }
         public static BrilelinMaskValues GETMaskValue(string pmask)
