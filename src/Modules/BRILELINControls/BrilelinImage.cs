@@ -228,8 +228,7 @@ namespace ValroNia.Modules.BRILELINControls
 
         public void BrilelinUpdateImage(string path)
         {
-            var newImg = ImageSource.FromFile(path);
-            BrilelinNativeImageControl.Source = newImg;
+            BrilelinNativeImageControl.Source = ImageSource.FromFile(path);
 
         }
 
@@ -273,8 +272,7 @@ namespace ValroNia.Modules.BRILELINControls
             BrilelinBlobID = Guid.NewGuid().ToString();
 
             var myImg = file.GetStream();
-            var Essource = ImageSource.FromStream(() => myImg);
-            BrilelinNativeImageControl.Source = Essource;
+            BrilelinNativeImageControl.Source = ImageSource.FromStream(() => myImg);
             BrilelinThumbnail = false;
             BrilelinNeedtoSave = true;
             return "PHOTO";

@@ -218,14 +218,13 @@ namespace ValroNia.Modules.BRILELINControls
 
         public void BrilelinLoadImage()
         {
-            string s = (_LocalFilePath + _LocalFileName);
             if (_LocalFileName == ".png")
             {
                 btn_image.Source = "";
             }
             else
             {
-                btn_image.Source = ImageSource.FromFile(s);
+                btn_image.Source = ImageSource.FromFile(_LocalFilePath + _LocalFileName);
                 if (BrilelinButtonStateMode != BrilelinButtonState.Camera)
                 {
                     BrilelinButtonStateMode = BrilelinButtonState.Image;
@@ -241,9 +240,8 @@ namespace ValroNia.Modules.BRILELINControls
                 btn_image.IsVisible = true;
                 return;
             }
-            ImageSource soruceimage = ImageSource.FromFile(path);
             btn_image.IsVisible = true;
-            btn_image.Source = soruceimage;
+            btn_image.Source = ImageSource.FromFile(path);
         }
 
         public void BrilelinImageFilled()

@@ -464,11 +464,6 @@ namespace ValroNia.Modules.BRILELINControls
 
         void MakeDefault()
         {
-            DaldeNexCall pdbreturn = new DaldeNexCall();
-
-            List<string> aea = new List<string>();
-            aea.Add(BrilelinBlobID);
-
             if (BrilelinImageBoxGallayControl != null)
             {
                 if (BrilelinImageBoxGallayControl.BrilelinViewGallerybyJob == true)
@@ -483,8 +478,6 @@ namespace ValroNia.Modules.BRILELINControls
         async void DeleteImage()
         {
             DaldeNexCall pdbreturn = new DaldeNexCall();
-            List<string> aea = new List<string>();
-            aea.Add(BrilelinBlobID);
             pdbreturn = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
 
 
@@ -543,7 +536,6 @@ namespace ValroNia.Modules.BRILELINControls
         public async void OpenEditor(object sender, EventArgs args)
         {
             //Nav to image edit screen, SfImageEditor, load image thne allow for changes, Pallete of tools, then overwrtie original copy
-            string lFileName = this.GetFilePathString;
             await Navigation.PushAsync(new BrilelinImageButtonEditor(sender));
         }
 

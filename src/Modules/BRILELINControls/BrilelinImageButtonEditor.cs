@@ -50,8 +50,7 @@ namespace ValroNia.Modules.BRILELINControls
         }
         private void OpenEditor()
         {
-            ImageSource img = ImageSource.FromFile(p_control_holder.GetFilePathString);
-            editor.Source = img;
+            editor.Source = ImageSource.FromFile(p_control_holder.GetFilePathString);
             editor.EnableZooming = true;
             editor.ImageSaving += SavingImageEvent;
             if (p_control_holder.BrilelinEditorReadOnly)

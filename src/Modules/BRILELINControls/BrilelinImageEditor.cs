@@ -47,10 +47,7 @@ namespace ValroNia.Modules.BRILELINControls
         private void OpenEditor()
         {
 
-            var newImg = ImageSource.FromFile(_oldpath);
-
-
-            editor.Source = newImg;
+            editor.Source = ImageSource.FromFile(_oldpath);
 
 
             editor.EnableZooming = true;
@@ -113,9 +110,7 @@ namespace ValroNia.Modules.BRILELINControls
         private async void SavingImageEvent(object sender, ImageSavingEventArgs args)
         {
             args.Cancel = true;
-            var m_Stream = args.Stream;
-
-            await OverWriteImage(m_Stream);
+            await OverWriteImage(args.Stream);
 
 
 

@@ -335,9 +335,7 @@ namespace ValroNia.Modules.BRILELINControls
                 }
 
 
-                ImageSource imgsource = ImageSource.FromFile(eisimg.BrilelinImgPath + eisimg.BrilelinImgFileName);
-
-                eisimg.BrilelinNativeImageControl.Source = imgsource;
+                eisimg.BrilelinNativeImageControl.Source = ImageSource.FromFile(eisimg.BrilelinImgPath + eisimg.BrilelinImgFileName);
 
                 tempbutton.BrilelinHeightRequest = 100;
                 if (p_control_holder.BrilelinViewGalleryMode == true)

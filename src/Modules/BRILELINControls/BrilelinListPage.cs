@@ -124,7 +124,7 @@ namespace ValroNia.Modules.BRILELINControls
 
             MainListView.Loaded += ListViewLoaded;
             MainListView.AutoFitMode = AutoFitMode.Height;
-            MainListView.BackgroundColor = (Color)Color.White;
+            MainListView.BackgroundColor = Color.White;
             MainListView.SelectionBackgroundColor = Color.LightGray;
 
             MainListView.RowSpacing = 15;
@@ -322,7 +322,6 @@ namespace ValroNia.Modules.BRILELINControls
         public async void DeleteFromList()
         {
             ScreenGenFunctions.BrilelinScreenGenStruct.BrilelinSpinMode("ON", "Updating List", Title, BrilelinSpinnerWindow);
-            DaldeNexCall _cdataCall = new DaldeNexCall();
 
 
             BrilelinDeleteProcedureValues[0] = BrilelinSwipeIDPicked;
@@ -333,8 +332,6 @@ namespace ValroNia.Modules.BRILELINControls
             await BrilelinDFunctions.BrilelinGetDataProc(BrilelinDeleteProcedureNumber, BrilelinDeleteProcedureValues);
 
 
-
-            _ = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
 
             GetList("UPDATE");
 
@@ -347,7 +344,6 @@ namespace ValroNia.Modules.BRILELINControls
         public async void CopyRecord()
         {
             ScreenGenFunctions.BrilelinScreenGenStruct.BrilelinSpinMode("ON", "Updating List", Title, BrilelinSpinnerWindow);
-            DaldeNexCall _cdataCall = new DaldeNexCall();
 
 
             BrilelinCopyProcedureValues[0] = BrilelinSwipeIDPicked;
@@ -359,8 +355,6 @@ namespace ValroNia.Modules.BRILELINControls
 
 
 
-
-            _ = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
 
             GetList("UPDATE");
 

@@ -125,7 +125,6 @@ namespace ValroNia.Modules.BRILELINControls
 
         public int BrilelinNewTimer(BrilelinTimerObject p_newTimer)
         {
-            DateTime timenow = DateTime.Now;
             p_newTimer.timerNumber = BrilelinNextTimer;
             p_newTimer.status = 0;
             p_newTimer.Removed = false;
@@ -185,7 +184,7 @@ namespace ValroNia.Modules.BRILELINControls
                             var delagateExeList = dlg.GetInvocationList(); //Get list of all methods to that theEvent
                             foreach (var iDelagate in delagateExeList) //Loop thru all methods
                             {
-                                iEvent.RemoveEventHandler(this, (Delegate)iDelagate); //Remove method
+                                iEvent.RemoveEventHandler(this, iDelagate); //Remove method
                             }
                         }
                     }

@@ -101,7 +101,6 @@ namespace ValroNia.Modules.BRILELINControls
 
         public void HamburgerBtnClick(object sender, EventArgs e)
         {
-            string p = _BrilelinTimer.BrilelinCallingPage.BrilelinContentPageName;
             _BrilelinTimer.BrilelinListOpen = false;
             _BrilelinTimer.BrilelinCallingPage.Navigation.PopAsync();
 
