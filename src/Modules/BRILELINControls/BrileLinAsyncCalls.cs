@@ -52,9 +52,9 @@ namespace ValroNia.Modules.BRILELINControls
             List<string> pList1 = new List<string>();
 
             await BrilelinGetDataProc(Enums.StoredProcedure.Pepper, pList1);
-            DaldeNexCall p3_BrilelinCallStruct = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
-            BrilelinGlobals.g_Pepper = p3_BrilelinCallStruct.dataSet.Tables[0].Rows[0].ItemArray[0].ToString();
-            BrilelinGlobals.g_Pepper2 = p3_BrilelinCallStruct.dataSet.Tables[0].Rows[0].ItemArray[1].ToString();
+            DaldeNexCall p_BrilelinCallStruct = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
+            BrilelinGlobals.g_Pepper = p_BrilelinCallStruct.dataSet.Tables[0].Rows[0].ItemArray[0].ToString();
+            BrilelinGlobals.g_Pepper2 = p_BrilelinCallStruct.dataSet.Tables[0].Rows[0].ItemArray[1].ToString();
         }
 
         public async Task GetDaldeNexCall()
@@ -105,7 +105,7 @@ namespace ValroNia.Modules.BRILELINControls
         public async Task GetDaldeNexCallSave()
         {
             EISAPIWebFenrinorTableQueryp p = _EISAPIWebFenrinorTableQueryp;
-            EISAPIWebFenrinorTableQueryp pReturnDataSet = null;
+            EISAPIWebFenrinorTableQueryp pReturnCall = null;
 
             string pURL = "http://data-api.example/api/EISAPIWebValroNiaTable/";
 
@@ -120,41 +120,41 @@ namespace ValroNia.Modules.BRILELINControls
             if (response.StatusCode == HttpStatusCode.OK)
             {
                 var result = await response.Content.ReadAsStringAsync();
-                pReturnDataSet = (EISAPIWebFenrinorTableQueryp)JsonConvert.DeserializeObject(result, typeof(EISAPIWebFenrinorTableQueryp));
+                pReturnCall = (EISAPIWebFenrinorTableQueryp)JsonConvert.DeserializeObject(result, typeof(EISAPIWebFenrinorTableQueryp));
 
-                var b = pReturnDataSet.valuearray;
-                if (b.Count > 0)
+                var pValueArray = pReturnCall.valuearray;
+                if (pValueArray.Count > 0)
                 {
-                    for (int i = 0; i < b.Count; i++)
+                    for (int i = 0; i < pValueArray.Count; i++)
                     {
-                        if(b[i].dbcallstatus == "FAILED")
+                        if(pValueArray[i].dbcallstatus == "FAILED")
                         {
-                            pReturnDataSet.status = "FAILED";
+                            pReturnCall.status = "FAILED";
                         }
                     }
-                    if (BrilelinGlobals.g_currentScreenKey != b[0].reckey && b[0].dbcallstatus != "FAILED")
+                    if (BrilelinGlobals.g_currentScreenKey != pValueArray[0].reckey && pValueArray[0].dbcallstatus != "FAILED")
                     {
-                        BrilelinGlobals.g_currentScreenKey = b[0].reckey;
+                        BrilelinGlobals.g_currentScreenKey = pValueArray[0].reckey;
                     }
-                    BrilelinGlobals.g_returnDBValues = b[0].returnValues;
+                    BrilelinGlobals.g_returnDBValues = pValueArray[0].returnValues;
                 }
-                if (pReturnDataSet.status != "FAILED")
+                if (pReturnCall.status != "FAILED")
                 {
-                    pReturnDataSet.status = "GOOD";
+                    pReturnCall.status = "GOOD";
                 }
             }
             else
             {
-                pReturnDataSet = new EISAPIWebFenrinorTableQueryp();
-                pReturnDataSet.status = "BAD";
+                pReturnCall = new EISAPIWebFenrinorTableQueryp();
+                pReturnCall.status = "BAD";
             }
-            _EISAPIWebFenrinorTableQuerypReturn = pReturnDataSet;
+            _EISAPIWebFenrinorTableQuerypReturn = pReturnCall;
         }
 
         public async Task GetDaldeNexImageMoveCall()
         {
             BrilelinImageMoveCall p = _BrilelinImageMoveCall;
-            BrilelinImageMoveCall pReturnDataSet = null;
+            BrilelinImageMoveCall pReturnCall = null;
 
             string pURL = "http://data-api.example/api/EISAPIWebValroNiaImageMove/";
 
@@ -169,20 +169,20 @@ namespace ValroNia.Modules.BRILELINControls
             if (response.StatusCode == HttpStatusCode.OK)
             {
                 var result = await response.Content.ReadAsStringAsync();
-                pReturnDataSet = (BrilelinImageMoveCall)JsonConvert.DeserializeObject(result, typeof(BrilelinImageMoveCall));
+                pReturnCall = (BrilelinImageMoveCall)JsonConvert.DeserializeObject(result, typeof(BrilelinImageMoveCall));
             }
             else
             {
-                pReturnDataSet = new BrilelinImageMoveCall();
-                pReturnDataSet.status = "BAD";
+                pReturnCall = new BrilelinImageMoveCall();
+                pReturnCall.status = "BAD";
             }
-            _BrilelinImageMoveCallReturn = pReturnDataSet;
+            _BrilelinImageMoveCallReturn = pReturnCall;
         }
-        public async Task GetEBrilelinImagePostCall()
+        public async Task GetBrilelinImagePostCall()
         {
             BrilelinImagePostCall p = _BrilelinImagePostCall;
             string returnCall = "";
-            BrilelinImagePostCall pReturnDataSet = null;
+            BrilelinImagePostCall pReturnCall = null;
 
             string pURL = "http://data-api.example/api/EISAPIWebValroNiaImage/";
 
@@ -197,16 +197,16 @@ namespace ValroNia.Modules.BRILELINControls
             if (response.StatusCode == HttpStatusCode.OK)
             {
                 returnCall = await response.Content.ReadAsStringAsync();
-                pReturnDataSet = (BrilelinImagePostCall)JsonConvert.DeserializeObject(returnCall, typeof(BrilelinImagePostCall));
+                pReturnCall = (BrilelinImagePostCall)JsonConvert.DeserializeObject(returnCall, typeof(BrilelinImagePostCall));
             }
             else
             {
-                pReturnDataSet = new BrilelinImagePostCall();
-                pReturnDataSet.dataSet = null;
-                pReturnDataSet.status = response.StatusCode.ToString();
-                pReturnDataSet.IsthereData = false;
+                pReturnCall = new BrilelinImagePostCall();
+                pReturnCall.dataSet = null;
+                pReturnCall.status = response.StatusCode.ToString();
+                pReturnCall.IsthereData = false;
             }
-            _BrilelinImagePostCallReturn = pReturnDataSet;
+            _BrilelinImagePostCallReturn = pReturnCall;
         }     
     }
 }

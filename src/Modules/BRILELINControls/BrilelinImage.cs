@@ -271,8 +271,8 @@ namespace ValroNia.Modules.BRILELINControls
             BrilelinRemoveBlobID = "";
             BrilelinBlobID = Guid.NewGuid().ToString();
 
-            var myImg = file.GetStream();
-            BrilelinNativeImageControl.Source = ImageSource.FromStream(() => myImg);
+            var myStream = file.GetStream();
+            BrilelinNativeImageControl.Source = ImageSource.FromStream(() => myStream);
             BrilelinThumbnail = false;
             BrilelinNeedtoSave = true;
             return "PHOTO";

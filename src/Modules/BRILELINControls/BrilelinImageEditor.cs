@@ -72,13 +72,13 @@ namespace ValroNia.Modules.BRILELINControls
         {
 
 
-            XamStorage.IFile d = await XamStorage.FileSystem.Current.LocalStorage.CreateFileAsync(_oldpath, XamStorage.CreationCollisionOption.ReplaceExisting);
+            XamStorage.IFile p_file = await XamStorage.FileSystem.Current.LocalStorage.CreateFileAsync(_oldpath, XamStorage.CreationCollisionOption.ReplaceExisting);
 
             byte[] bytes = ToByteArray(p_stream);
 
 
 
-            using (System.IO.Stream emptySream = await d.OpenAsync(XamStorage.FileAccess.ReadAndWrite))
+            using (System.IO.Stream emptySream = await p_file.OpenAsync(XamStorage.FileAccess.ReadAndWrite))
             {
 
 

@@ -79,10 +79,10 @@ namespace ValroNia.Modules.BRILELINControls
             BrilelinPhotoRoll p_tempPicture = new BrilelinPhotoRoll();
             p_tempPicture.azurekey = Guid.NewGuid().ToString();
             p_tempPicture.filename = p_tempPicture.azurekey + ".png";
-            PickMediaOptions g_pickoptions = new PickMediaOptions();
-            g_pickoptions.PhotoSize = PhotoSize.Medium;
+            PickMediaOptions p_pickoptions = new PickMediaOptions();
+            p_pickoptions.PhotoSize = PhotoSize.Medium;
 
-            Plugin.Media.Abstractions.MediaFile picture = await CrossMedia.Current.PickPhotoAsync(g_pickoptions);
+            Plugin.Media.Abstractions.MediaFile picture = await CrossMedia.Current.PickPhotoAsync(p_pickoptions);
 
             if (picture != null)
             {

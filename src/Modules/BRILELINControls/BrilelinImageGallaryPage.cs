@@ -609,7 +609,7 @@ namespace ValroNia.Modules.BRILELINControls
                     p_tempfull = data.ToArray();
                 }
 
-                var xamLooc = XamStorage.FileSystem.Current.LocalStorage;
+                var localFolder = XamStorage.FileSystem.Current.LocalStorage;
                 
 
                 if (FullOnly != true)
@@ -629,7 +629,7 @@ namespace ValroNia.Modules.BRILELINControls
                     data = thumb_decode_Surface.Snapshot().Encode(SkiaSharp.SKEncodedImageFormat.Png, 100);
                     p_tempthumb = data.ToArray();
 
-                    using (var file = await xamLooc.CreateFileAsync(BrilelinGlobals.g_imageplace_dir + p_filename
+                    using (var file = await localFolder.CreateFileAsync(BrilelinGlobals.g_imageplace_dir + p_filename
                         , XamStorage.CreationCollisionOption.ReplaceExisting))
                     using (var stream = await file.OpenAsync(XamStorage.FileAccess.ReadAndWrite))
                     {
@@ -637,7 +637,7 @@ namespace ValroNia.Modules.BRILELINControls
                     }
                 }
 
-                using (var file = await xamLooc.CreateFileAsync(BrilelinGlobals.g_imageplace_full_dir + p_filename
+                using (var file = await localFolder.CreateFileAsync(BrilelinGlobals.g_imageplace_full_dir + p_filename
                     
                     , XamStorage.CreationCollisionOption.ReplaceExisting))
                 using (var stream = await file.OpenAsync(XamStorage.FileAccess.ReadAndWrite))
@@ -701,7 +701,7 @@ namespace ValroNia.Modules.BRILELINControls
 
                 p_tempthumb = null;
                 p_tempfull = null;
-                xamLooc = null;
+                localFolder = null;
                 
             }
 

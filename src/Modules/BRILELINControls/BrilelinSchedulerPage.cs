@@ -264,35 +264,35 @@ namespace ValroNia.Modules.BRILELINControls
 
             if (p_passedDB.IsthereData == true)
             {
-                foreach (DataRow ld_column in p_passedDB.dataSet.Tables[0].Rows)
+                foreach (DataRow ld_row in p_passedDB.dataSet.Tables[0].Rows)
                 {
-                    if (ld_column.ItemArray[0].ToString() == "NOTFOUND")
+                    if (ld_row.ItemArray[0].ToString() == "NOTFOUND")
                     {
                         break;
                     }
                     else
                     {
-                        l_date = (DateTime)ld_column.ItemArray[7];
+                        l_date = (DateTime)ld_row.ItemArray[7];
                         l_localTimeStart = l_date.ToLocalTime();
-                        l_date = (DateTime)ld_column.ItemArray[8];
+                        l_date = (DateTime)ld_row.ItemArray[8];
                         l_localTimeEnd = l_date.ToLocalTime();
                         p_tmp_appointment = new BrilelinMeeting();
-                        l_addressString = ld_column.ItemArray[5].ToString();
+                        l_addressString = ld_row.ItemArray[5].ToString();
                         p_tmp_appointment.EventName = l_addressString;
-                        p_tmp_appointment.Organizer = ld_column.ItemArray[3].ToString();
-                        p_tmp_appointment.ContactID = ld_column.ItemArray[0].ToString();
+                        p_tmp_appointment.Organizer = ld_row.ItemArray[3].ToString();
+                        p_tmp_appointment.ContactID = ld_row.ItemArray[0].ToString();
                         p_tmp_appointment.Capacity = 5;
                         p_tmp_appointment.From = l_localTimeStart;
                         p_tmp_appointment.To = l_localTimeEnd;
-                        p_tmp_appointment.Color = GetColorAppt(ld_column.ItemArray[10].ToString());
+                        p_tmp_appointment.Color = GetColorAppt(ld_row.ItemArray[10].ToString());
                         p_tmp_appointment.MinimumHeight = 5;
-                        p_tmp_appointment.IsAllDay = (bool)ld_column.ItemArray[6];
-                        p_tmp_appointment.StartTimeZone = ld_column.ItemArray[11].ToString();
-                        p_tmp_appointment.EndTimeZone = ld_column.ItemArray[11].ToString();
-                        p_tmp_appointment.clientid = ld_column.ItemArray[2].ToString();
-                        p_tmp_appointment.jobtypeid = ld_column.ItemArray[9].ToString();
-                        p_tmp_appointment.jobID = ld_column.ItemArray[1].ToString();
-                        p_tmp_appointment.clientname = ld_column.ItemArray[13].ToString();
+                        p_tmp_appointment.IsAllDay = (bool)ld_row.ItemArray[6];
+                        p_tmp_appointment.StartTimeZone = ld_row.ItemArray[11].ToString();
+                        p_tmp_appointment.EndTimeZone = ld_row.ItemArray[11].ToString();
+                        p_tmp_appointment.clientid = ld_row.ItemArray[2].ToString();
+                        p_tmp_appointment.jobtypeid = ld_row.ItemArray[9].ToString();
+                        p_tmp_appointment.jobID = ld_row.ItemArray[1].ToString();
+                        p_tmp_appointment.clientname = ld_row.ItemArray[13].ToString();
                         p_tmp_appointment.address = l_addressString;
                         p_tmp_appointment.needupload = false;
                         p_AppointmentsList.Add(p_tmp_appointment);
@@ -307,19 +307,19 @@ namespace ValroNia.Modules.BRILELINControls
 
                 if (p_passedDB.dataSet.Tables.Count > 1)
                 {
-                    foreach (DataRow ld_column in p_passedDB.dataSet.Tables[1].Rows)
+                    foreach (DataRow ld_row in p_passedDB.dataSet.Tables[1].Rows)
                     {
-                        if (ld_column.ItemArray[0].ToString() == "NOTFOUND")
+                        if (ld_row.ItemArray[0].ToString() == "NOTFOUND")
                         {
                             return;
                         }
                         else
                         {
                             BrilelinFieldOptions opt = new BrilelinFieldOptions();
-                            opt.id = ld_column.ItemArray[0].ToString();
-                            opt.display = ld_column.ItemArray[1].ToString();
-                            opt.option1 = ld_column.ItemArray[2].ToString();
-                            opt.option2 = ld_column.ItemArray[3].ToString();
+                            opt.id = ld_row.ItemArray[0].ToString();
+                            opt.display = ld_row.ItemArray[1].ToString();
+                            opt.option1 = ld_row.ItemArray[2].ToString();
+                            opt.option2 = ld_row.ItemArray[3].ToString();
                             p_ClientDb.Add(opt);
                         }
                     }

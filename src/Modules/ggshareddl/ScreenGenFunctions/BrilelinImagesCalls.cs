@@ -411,7 +411,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
 
             //---------------------
             BrilelinGlobals.g_BrilelinServerCall.BrilelinImagePostCallp = tmp_call;
-            await BrilelinGlobals.g_BrilelinServerCall.GetEBrilelinImagePostCall();
+            await BrilelinGlobals.g_BrilelinServerCall.GetBrilelinImagePostCall();
             tmp_call = BrilelinGlobals.g_BrilelinServerCall.BrilelinImagePostCallReturn;
             //---------------------
             if (tmp_call.status != "INTERNET DOWN")
@@ -913,7 +913,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
             tmp_call.userid = BrilelinGlobals.g_userID;
             //---------------------
             BrilelinGlobals.g_BrilelinServerCall.BrilelinImagePostCallp = tmp_call;
-            await BrilelinGlobals.g_BrilelinServerCall.GetEBrilelinImagePostCall();
+            await BrilelinGlobals.g_BrilelinServerCall.GetBrilelinImagePostCall();
             tmp_call = BrilelinGlobals.g_BrilelinServerCall.BrilelinImagePostCallReturn;
 
 
@@ -944,7 +944,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
             tmp_call.userid = BrilelinGlobals.g_userID;
             //---------------------
             BrilelinGlobals.g_BrilelinServerCall.BrilelinImagePostCallp = tmp_call;
-            await BrilelinGlobals.g_BrilelinServerCall.GetEBrilelinImagePostCall();
+            await BrilelinGlobals.g_BrilelinServerCall.GetBrilelinImagePostCall();
             tmp_call = BrilelinGlobals.g_BrilelinServerCall.BrilelinImagePostCallReturn;
 
             List<string> j_param = new List<string>();
