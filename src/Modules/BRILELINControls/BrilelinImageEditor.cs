@@ -47,10 +47,7 @@ namespace ValroNia.Modules.BRILELINControls
         private void OpenEditor()
         {
 
-            var newImg = ImageSource.FromFile(_oldpath);
-
-
-            editor.Source = newImg;
+            editor.Source = ImageSource.FromFile(_oldpath);
 
 
             editor.EnableZooming = true;
@@ -75,13 +72,13 @@ namespace ValroNia.Modules.BRILELINControls
         {
 
 
-            XamStorage.IFile d = await XamStorage.FileSystem.Current.LocalStorage.CreateFileAsync(_oldpath, XamStorage.CreationCollisionOption.ReplaceExisting);
+            XamStorage.IFile p_file = await XamStorage.FileSystem.Current.LocalStorage.CreateFileAsync(_oldpath, XamStorage.CreationCollisionOption.ReplaceExisting);
 
             byte[] bytes = ToByteArray(p_stream);
 
 
 
-            using (System.IO.Stream emptySream = await d.OpenAsync(XamStorage.FileAccess.ReadAndWrite))
+            using (System.IO.Stream emptySream = await p_file.OpenAsync(XamStorage.FileAccess.ReadAndWrite))
             {
 
 
@@ -113,9 +110,7 @@ namespace ValroNia.Modules.BRILELINControls
         private async void SavingImageEvent(object sender, ImageSavingEventArgs args)
         {
             args.Cancel = true;
-            var m_Stream = args.Stream;
-
-            await OverWriteImage(m_Stream);
+            await OverWriteImage(args.Stream);
 
 
 

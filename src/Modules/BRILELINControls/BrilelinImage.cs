@@ -228,8 +228,7 @@ namespace ValroNia.Modules.BRILELINControls
 
         public void BrilelinUpdateImage(string path)
         {
-            var newImg = ImageSource.FromFile(path);
-            BrilelinNativeImageControl.Source = newImg;
+            BrilelinNativeImageControl.Source = ImageSource.FromFile(path);
 
         }
 
@@ -272,9 +271,8 @@ namespace ValroNia.Modules.BRILELINControls
             BrilelinRemoveBlobID = "";
             BrilelinBlobID = Guid.NewGuid().ToString();
 
-            var myImg = file.GetStream();
-            var Essource = ImageSource.FromStream(() => myImg);
-            BrilelinNativeImageControl.Source = Essource;
+            var myStream = file.GetStream();
+            BrilelinNativeImageControl.Source = ImageSource.FromStream(() => myStream);
             BrilelinThumbnail = false;
             BrilelinNeedtoSave = true;
             return "PHOTO";
