@@ -30,7 +30,7 @@ namespace ValroNia.Modules.BRILELINControls
 
         private BrilelinGroupBox _BrilelinGroupBox;
 
-        private BrilelinIconLabel _sfcheckbox = new BrilelinIconLabel();
+        private BrilelinIconLabel _checkboxicon = new BrilelinIconLabel();
         private BrilelinLabel _BrilelinCheckBoxLabel = new BrilelinLabel();
         private BrilelinGrid _BrilelinCheckBoxGrid = new BrilelinGrid();
 
@@ -51,12 +51,12 @@ namespace ValroNia.Modules.BRILELINControls
 
             this.GestureRecognizers.Add(_BrilelinTapGestureCheckPress);
 
-            _sfcheckbox.BrilelinFontFamily = BrilelinFontFamilyOptions.FontAwsomeDuo; 
+            _checkboxicon.BrilelinFontFamily = BrilelinFontFamilyOptions.FontAwsomeDuo; 
             this.IconChange(_BrilelinCheckValue);
-            _sfcheckbox.BrilelinIconDuoColor = _DuoColor;
-            _sfcheckbox.BrilelinIconColor = _MainColor;
-            _sfcheckbox.BrilelinIconFontSize = 32;
-            _sfcheckbox.GestureRecognizers.Add(_BrilelinTapGestureCheckPress);
+            _checkboxicon.BrilelinIconDuoColor = _DuoColor;
+            _checkboxicon.BrilelinIconColor = _MainColor;
+            _checkboxicon.BrilelinIconFontSize = 32;
+            _checkboxicon.GestureRecognizers.Add(_BrilelinTapGestureCheckPress);
 
             _BrilelinCheckBoxLabel.VerticalTextAlignment = TextAlignment.Center;
             _BrilelinCheckBoxLabel.HorizontalTextAlignment = TextAlignment.Start;
@@ -67,7 +67,7 @@ namespace ValroNia.Modules.BRILELINControls
             _BrilelinCheckBoxGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(15, GridUnitType.Absolute) });
             _BrilelinCheckBoxGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(95, GridUnitType.Star) });
 
-            _BrilelinCheckBoxGrid.Children.Add(_sfcheckbox, 0, 1, 0, 1);
+            _BrilelinCheckBoxGrid.Children.Add(_checkboxicon, 0, 1, 0, 1);
             _BrilelinCheckBoxGrid.Children.Add(_BrilelinCheckBoxLabel, 1, 2, 0, 1);
 
             this.Children.Add(_BrilelinCheckBoxGrid);
@@ -83,13 +83,13 @@ namespace ValroNia.Modules.BRILELINControls
         {
             if (p_state == "false")
             {
-                _sfcheckbox.BrilelinIconString = "square-primary";
-                _sfcheckbox.BrilelinIconDuoString = "square-secondary";
+                _checkboxicon.BrilelinIconString = "square-primary";
+                _checkboxicon.BrilelinIconDuoString = "square-secondary";
             }
             else
             {
-                _sfcheckbox.BrilelinIconString = "check-square-primary";
-                _sfcheckbox.BrilelinIconDuoString = "check-square-secondary";
+                _checkboxicon.BrilelinIconString = "check-square-primary";
+                _checkboxicon.BrilelinIconDuoString = "check-square-secondary";
             }
         }
 
@@ -102,13 +102,13 @@ namespace ValroNia.Modules.BRILELINControls
         public Color BrilelinMainColor
         {
             get { return _MainColor; }
-            set { _MainColor = value; _sfcheckbox.BrilelinIconColor = _MainColor; }
+            set { _MainColor = value; _checkboxicon.BrilelinIconColor = _MainColor; }
         }
 
         public Color BrilelinDuoColor
         {
             get { return _DuoColor; }
-            set { _DuoColor = value; _sfcheckbox.BrilelinIconDuoColor = _DuoColor; }
+            set { _DuoColor = value; _checkboxicon.BrilelinIconDuoColor = _DuoColor; }
         }
 
         private void BrilelinChecked(object sender, EventArgs e)
@@ -154,13 +154,13 @@ namespace ValroNia.Modules.BRILELINControls
                 _BrilelinCheckValue = value.ToLower();
                 if (_BrilelinCheckValue == "false")
                 {
-                    _sfcheckbox.BrilelinIconString = "square-primary";
-                    _sfcheckbox.BrilelinIconDuoString = "square-secondary";
+                    _checkboxicon.BrilelinIconString = "square-primary";
+                    _checkboxicon.BrilelinIconDuoString = "square-secondary";
                 }
                 else
                 {
-                    _sfcheckbox.BrilelinIconString = "check-square-primary";
-                    _sfcheckbox.BrilelinIconDuoString = "check-square-secondary";
+                    _checkboxicon.BrilelinIconString = "check-square-primary";
+                    _checkboxicon.BrilelinIconDuoString = "check-square-secondary";
                 }
                
             }
@@ -204,13 +204,13 @@ namespace ValroNia.Modules.BRILELINControls
 
                 if (_BrilelinCheckValue == "false")
                 {
-                    _sfcheckbox.BrilelinIconString = "square-primary";
-                    _sfcheckbox.BrilelinIconDuoString = "square-secondary";
+                    _checkboxicon.BrilelinIconString = "square-primary";
+                    _checkboxicon.BrilelinIconDuoString = "square-secondary";
                 }
                 else
                 {
-                    _sfcheckbox.BrilelinIconString = "check-square-primary";
-                    _sfcheckbox.BrilelinIconDuoString = "check-square-secondary";
+                    _checkboxicon.BrilelinIconString = "check-square-primary";
+                    _checkboxicon.BrilelinIconDuoString = "check-square-secondary";
                 }
             }
         }
@@ -260,8 +260,8 @@ namespace ValroNia.Modules.BRILELINControls
         {
 
             // Cast required
-            BrilelinCheckBox entry = (BrilelinCheckBox)bindable;
-            entry.BrilelinCheckValue = (string)newValue;
+            BrilelinCheckBox checkbox = (BrilelinCheckBox)bindable;
+            checkbox.BrilelinCheckValue = (string)newValue;
 
         }
 
@@ -269,8 +269,8 @@ namespace ValroNia.Modules.BRILELINControls
        object oldValue, object newValue)
         {
             // Cast required
-            BrilelinCheckBox entry = (BrilelinCheckBox)bindable;
-            entry.BrilelinTitle = (string)newValue;
+            BrilelinCheckBox checkbox = (BrilelinCheckBox)bindable;
+            checkbox.BrilelinTitle = (string)newValue;
 
         }
     }

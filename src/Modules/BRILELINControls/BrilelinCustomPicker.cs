@@ -222,15 +222,15 @@ namespace ValroNia.Modules.BRILELINControls
         public async void TapperCall(object sender, EventArgs args)
         {
 
-            string BrilelinSavedCurrentButtonSelectedIndex = _txtbox.Text;
+            string BrilelinSavedPickerText = _txtbox.Text;
 
-            if (BrilelinSavedCurrentButtonSelectedIndex==null)
+            if (BrilelinSavedPickerText==null)
             {
                 _BrilelinCurrentButtonSelectedIndex = 0;
             }
             else
             {
-                this.BrilelinPickerText = BrilelinSavedCurrentButtonSelectedIndex.ToString();
+                this.BrilelinPickerText = BrilelinSavedPickerText;
             }
 
             await GetList();
@@ -538,7 +538,7 @@ namespace ValroNia.Modules.BRILELINControls
             get { return _BrilelinOldData; }
             set
             {
-                bool found = true;
+                bool notFound = true;
 
                 _BrilelinOldData = value;
                 foreach (var x in _BrilelinSelectList)
@@ -547,13 +547,13 @@ namespace ValroNia.Modules.BRILELINControls
                     {
                         _txtbox.Text = x.display;
                         _BrilelinSelectedValue = value;
-                        found = false;
+                        notFound = false;
                         break;
                     }
                 }
 
 
-                if (found)
+                if (notFound)
                 {
                     if (_BrilelinSelectList.Count == 0)
                     {
@@ -669,9 +669,9 @@ namespace ValroNia.Modules.BRILELINControls
            List<string> pColWidthString;
             List<string> pCollistString;
             int popRowToShow = 0;
-            string pTemp = "";
-            string pTemp1 = "";
-            string pTemp2 = "0";
+            string pDefaultColToShow = "";
+            string pDefaultColWidths = "";
+            string pDefaultRowToShow = "0";
 
 
             StackLayout BrilelinHeaderLayout = new StackLayout();
@@ -766,15 +766,15 @@ namespace ValroNia.Modules.BRILELINControls
 
             if (_BrilelinMainList.Tables.Count > 1)
             {
-                pTemp2 = _BrilelinMainList.Tables[1].Rows[0].ItemArray[0].ToString();
-                pTemp = _BrilelinMainList.Tables[1].Rows[0].ItemArray[1].ToString();
-                pTemp1 = _BrilelinMainList.Tables[1].Rows[0].ItemArray[2].ToString();
+                pDefaultRowToShow = _BrilelinMainList.Tables[1].Rows[0].ItemArray[0].ToString();
+                pDefaultColToShow = _BrilelinMainList.Tables[1].Rows[0].ItemArray[1].ToString();
+                pDefaultColWidths = _BrilelinMainList.Tables[1].Rows[0].ItemArray[2].ToString();
             }
 
 
             if (_BrilelinColToShow == "")
             {
-                pCollistString = pTemp.Split(',').ToList<string>();
+                pCollistString = pDefaultColToShow.Split(',').ToList<string>();
             }
             else
             {
@@ -783,7 +783,7 @@ namespace ValroNia.Modules.BRILELINControls
 
             if (_BrilelinColWidths == "")
             {
-                pColWidthString = pTemp1.Split(',').ToList<string>();
+                pColWidthString = pDefaultColWidths.Split(',').ToList<string>();
             }
             else
             {
@@ -792,7 +792,7 @@ namespace ValroNia.Modules.BRILELINControls
 
             if (_BrilelinRowToShow == 0)
             {
-                popRowToShow = int.Parse(pTemp2);
+                popRowToShow = int.Parse(pDefaultRowToShow);
             }
             else
             {

@@ -26,7 +26,7 @@ namespace ValroNia.Modules.BRILELINControls
         StackLayout _stackedlayout;
         private SfCalendar p_cal;
         Syncfusion.XForms.PopupLayout.SfPopupLayout pPopUp;
-        DateTime pcallCurrentDate;
+        DateTime pcalSelectedDate;
         BrilelinGroupBox _BrilelinGroupBox;
 
         public BrilelinDatePicker(bool allowDateToClear = false)
@@ -84,27 +84,27 @@ namespace ValroNia.Modules.BRILELINControls
                     new ColumnDefinition { Width = new GridLength(50, GridUnitType.Star) }
                     );
 
-                var tapper = new BrilelinButton();
-                tapper.BrilelinButtonStateMode = BrilelinButtonState.Text;
-                tapper.BrilelinLabelText = "OK";
-                tapper.BrilelinFontSize = ScreenGenFunctions.BrilelinScreenGenStruct.AdjustFontSize(25);
-                tapper.HorizontalOptions = LayoutOptions.FillAndExpand;
-                tapper.VerticalOptions = LayoutOptions.FillAndExpand;
-                tapper.CornerRadius = 0;
-                tapper.Margin = 0;
-                tapper.BrilelinBtnClick += TapperClose;
-                var tapper2 = new BrilelinButton();
-                tapper2.BrilelinButtonStateMode = BrilelinButtonState.Text;
-                tapper2.BrilelinLabelText = "Cancel";
-                tapper2.BrilelinFontSize = ScreenGenFunctions.BrilelinScreenGenStruct.AdjustFontSize(25);
-                tapper2.HorizontalOptions = LayoutOptions.FillAndExpand;
-                tapper2.VerticalOptions = LayoutOptions.FillAndExpand;
-                tapper2.CornerRadius = 0;
-                tapper2.Margin = 0;
-                tapper2.BrilelinBtnClick += TapperCancel;
+                var okButton = new BrilelinButton();
+                okButton.BrilelinButtonStateMode = BrilelinButtonState.Text;
+                okButton.BrilelinLabelText = "OK";
+                okButton.BrilelinFontSize = ScreenGenFunctions.BrilelinScreenGenStruct.AdjustFontSize(25);
+                okButton.HorizontalOptions = LayoutOptions.FillAndExpand;
+                okButton.VerticalOptions = LayoutOptions.FillAndExpand;
+                okButton.CornerRadius = 0;
+                okButton.Margin = 0;
+                okButton.BrilelinBtnClick += TapperClose;
+                var cancelButton = new BrilelinButton();
+                cancelButton.BrilelinButtonStateMode = BrilelinButtonState.Text;
+                cancelButton.BrilelinLabelText = "Cancel";
+                cancelButton.BrilelinFontSize = ScreenGenFunctions.BrilelinScreenGenStruct.AdjustFontSize(25);
+                cancelButton.HorizontalOptions = LayoutOptions.FillAndExpand;
+                cancelButton.VerticalOptions = LayoutOptions.FillAndExpand;
+                cancelButton.CornerRadius = 0;
+                cancelButton.Margin = 0;
+                cancelButton.BrilelinBtnClick += TapperCancel;
 
-                footergrid.Children.Add(tapper, 0, 1, 0, 1);
-                footergrid.Children.Add(tapper2, 1, 2, 0, 1);
+                footergrid.Children.Add(okButton, 0, 1, 0, 1);
+                footergrid.Children.Add(cancelButton, 1, 2, 0, 1);
                 if (allowDateToClear == true)
                 {
                     var clearLabel = new Label();
@@ -115,10 +115,10 @@ namespace ValroNia.Modules.BRILELINControls
                     clearLabel.FontSize = ScreenGenFunctions.BrilelinScreenGenStruct.AdjustFontSize(25);
                     clearLabel.HorizontalTextAlignment = TextAlignment.Center;
                     clearLabel.VerticalTextAlignment = TextAlignment.Center;
-                    TapGestureRecognizer tapGesturerecognizer3 = new TapGestureRecognizer();
-                    tapGesturerecognizer3.Tapped += TapperClear;
-                    tapGesturerecognizer3.NumberOfTapsRequired = 1;
-                    clearLabel.GestureRecognizers.Add(tapGesturerecognizer3);
+                    TapGestureRecognizer clearTapGestureRecognizer = new TapGestureRecognizer();
+                    clearTapGestureRecognizer.Tapped += TapperClear;
+                    clearTapGestureRecognizer.NumberOfTapsRequired = 1;
+                    clearLabel.GestureRecognizers.Add(clearTapGestureRecognizer);
 
                     footergrid.Children.Add(clearLabel, 1, 2, 0, 1);
                 }
@@ -219,10 +219,10 @@ namespace ValroNia.Modules.BRILELINControls
 
         public void TapperClose(object sender, EventArgs args)
         {
-            if (pcallCurrentDate != DateTime.Parse("1/1/0001"))
+            if (pcalSelectedDate != DateTime.Parse("1/1/0001"))
             {
-                _datelbl.Text = pcallCurrentDate.ToLongDateString();
-                _BrilelinDate = pcallCurrentDate.ToShortDateString();
+                _datelbl.Text = pcalSelectedDate.ToLongDateString();
+                _BrilelinDate = pcalSelectedDate.ToShortDateString();
 
             }
             else
@@ -250,7 +250,7 @@ namespace ValroNia.Modules.BRILELINControls
 
             if (e.DateAdded.Count > 0)
             {
-                pcallCurrentDate = e.DateAdded[0].Date;
+                pcalSelectedDate = e.DateAdded[0].Date;
             }
 
         }
@@ -322,7 +322,7 @@ namespace ValroNia.Modules.BRILELINControls
             {
                 if (_BrilelinDate != "")
                 {
-                    pcallCurrentDate = DateTime.Parse(_BrilelinDate);
+                    pcalSelectedDate = DateTime.Parse(_BrilelinDate);
                     p_cal.SelectedDate = DateTime.Parse(_BrilelinDate);
                     p_cal.MoveToDate = DateTime.Parse(_BrilelinDate);
                 }

@@ -166,32 +166,32 @@ namespace ValroNia.Modules.BRILELINControls
                     for (int column = 0; column < pMapSorted.Count; column++)
                     {
                         int pGridCol = pMapSorted[column].colNumber;
-                        int pColspan = pMapSorted[column].colNumber + pMapSorted[column].length;
+                        int pColEnd = pMapSorted[column].colNumber + pMapSorted[column].length;
 
                         switch (pMapSorted[column].BrilelinControlType)
                         {
                             case "CHECK":
-                                pGrid.Children.Add((BrilelinCheckBox)pMapSorted[column].pObject, pGridCol, pColspan, 0, 1);
+                                pGrid.Children.Add((BrilelinCheckBox)pMapSorted[column].pObject, pGridCol, pColEnd, 0, 1);
                                 break;
                             case "ENTRY":
                             case "LARGEPICKER":
                             case "ENTRYMULTI":
-                                pGrid.Children.Add((BrilelinEntry)pMapSorted[column].pObject, pGridCol, pColspan, 0, 1);
+                                pGrid.Children.Add((BrilelinEntry)pMapSorted[column].pObject, pGridCol, pColEnd, 0, 1);
                                 break;
                             case "PICKER":
-                                pGrid.Children.Add((BrilelinPicker)pMapSorted[column].pObject, pGridCol, pColspan, 0, 1);
+                                pGrid.Children.Add((BrilelinPicker)pMapSorted[column].pObject, pGridCol, pColEnd, 0, 1);
                                 break;
                             case "TIME":
-                                pGrid.Children.Add((BrilelinTimePicker)pMapSorted[column].pObject, pGridCol, pColspan, 0, 1);
+                                pGrid.Children.Add((BrilelinTimePicker)pMapSorted[column].pObject, pGridCol, pColEnd, 0, 1);
                                 break;
                             case "DATE":
-                                pGrid.Children.Add((BrilelinDatePicker)pMapSorted[column].pObject, pGridCol, pColspan, 0, 1);
+                                pGrid.Children.Add((BrilelinDatePicker)pMapSorted[column].pObject, pGridCol, pColEnd, 0, 1);
                                 break;
                             case "BUTTON":
-                                pGrid.Children.Add((BrilelinButton)pMapSorted[column].pObject, pGridCol, pColspan, 0, 1);
+                                pGrid.Children.Add((BrilelinButton)pMapSorted[column].pObject, pGridCol, pColEnd, 0, 1);
                                 break;
                             case "LABEL":
-                                pGrid.Children.Add((BrilelinLabel)pMapSorted[column].pObject, pGridCol, pColspan, 0, 1);
+                                pGrid.Children.Add((BrilelinLabel)pMapSorted[column].pObject, pGridCol, pColEnd, 0, 1);
                                 break;
                             default:
                                 break;

@@ -36,9 +36,9 @@ namespace ValroNia.Modules.BRILELINControls
 
         Frame _frame;
         StackLayout _stackedlayout;
-        SfPicker pPopUp;
+        SfPicker pPicker;
 
-        Syncfusion.XForms.PopupLayout.SfPopupLayout pPopUp2;
+        Syncfusion.XForms.PopupLayout.SfPopupLayout pPopUp;
         BrilelinNumberPickerType _BrilelinNumberPickerType;
 
         public BrilelinNumberPicker()
@@ -51,8 +51,8 @@ namespace ValroNia.Modules.BRILELINControls
             _frame = new BrilelinFrame();
             _label = new Label();
             _stackedlayout = new StackLayout();
-            pPopUp = new SfPicker();
-            pPopUp2 = new Syncfusion.XForms.PopupLayout.SfPopupLayout();
+            pPicker = new SfPicker();
+            pPopUp = new Syncfusion.XForms.PopupLayout.SfPopupLayout();
             _Numberlbl = new Label();
             _iconlbl = new BrilelinIconLabel();
             Numbers = new ObservableCollection<Object>();
@@ -303,12 +303,12 @@ namespace ValroNia.Modules.BRILELINControls
 
         public void TapperCall(object sender, EventArgs args)
         {
-            pPopUp2.PopupView.WidthRequest = BrilelinGlobals.g_ScreenWidth * 0.6;
-            pPopUp2.PopupView.ShowFooter = true;
-            pPopUp2.PopupView.ShowHeader = true;
-            pPopUp2.StaysOpen = true;
+            pPopUp.PopupView.WidthRequest = BrilelinGlobals.g_ScreenWidth * 0.6;
+            pPopUp.PopupView.ShowFooter = true;
+            pPopUp.PopupView.ShowHeader = true;
+            pPopUp.StaysOpen = true;
 
-            pPopUp2.PopupView.ShowCloseButton = false;
+            pPopUp.PopupView.ShowCloseButton = false;
 
 
             DataTemplate headertemplate = new DataTemplate(() =>
@@ -358,33 +358,33 @@ namespace ValroNia.Modules.BRILELINControls
 
             {
 
-                pPopUp.VerticalOptions = LayoutOptions.FillAndExpand;
-                pPopUp.HorizontalOptions = LayoutOptions.FillAndExpand;
+                pPicker.VerticalOptions = LayoutOptions.FillAndExpand;
+                pPicker.HorizontalOptions = LayoutOptions.FillAndExpand;
 
-                pPopUp.ItemsSource = Numbers;
-                pPopUp.PickerMode = PickerMode.Default;
-                pPopUp.ShowFooter = false;
-                pPopUp.ShowHeader = false;
-                pPopUp.HeaderBackgroundColor = Color.CornflowerBlue;
-                pPopUp.UnSelectedItemTextColor = Color.Gray;
-                pPopUp.SelectedItemTextColor = Color.CornflowerBlue;
-                pPopUp.SelectionBackgroundColor = Color.CornflowerBlue;
+                pPicker.ItemsSource = Numbers;
+                pPicker.PickerMode = PickerMode.Default;
+                pPicker.ShowFooter = false;
+                pPicker.ShowHeader = false;
+                pPicker.HeaderBackgroundColor = Color.CornflowerBlue;
+                pPicker.UnSelectedItemTextColor = Color.Gray;
+                pPicker.SelectedItemTextColor = Color.CornflowerBlue;
+                pPicker.SelectionBackgroundColor = Color.CornflowerBlue;
 
-                return pPopUp;
+                return pPicker;
             });
 
 
-            pPopUp2.PopupView.HeaderTemplate = headertemplate;
-            pPopUp2.PopupView.FooterTemplate = footertemplate;
-            pPopUp2.PopupView.ContentTemplate = pickertemplate;
-            pPopUp2.IsOpen = true; // show the popup
+            pPopUp.PopupView.HeaderTemplate = headertemplate;
+            pPopUp.PopupView.FooterTemplate = footertemplate;
+            pPopUp.PopupView.ContentTemplate = pickertemplate;
+            pPopUp.IsOpen = true; // show the popup
 
         }
 
         Button _pickerbtnCancel;
         public void CancelClick(object sender, EventArgs args)
         {
-            pPopUp2.IsOpen = false;
+            pPopUp.IsOpen = false;
         }
 
         BrilelinGroupBox _BrilelinGroupBox;
@@ -399,7 +399,7 @@ namespace ValroNia.Modules.BRILELINControls
 
         public void OKClick(object sender, EventArgs args)
         {
-            ObservableCollection<object> datacollection =  (ObservableCollection<object>)pPopUp.SelectedItem ?? new ObservableCollection<object>(Numbers.Select(p => ((ObservableCollection<object>)p)[0])); // no wheel turned: the first items shown
+            ObservableCollection<object> datacollection =  (ObservableCollection<object>)pPicker.SelectedItem ?? new ObservableCollection<object>(Numbers.Select(p => ((ObservableCollection<object>)p)[0])); // no wheel turned: the first items shown
             string _numberStr = "";
             Decimal _number = 0;
 
@@ -421,7 +421,7 @@ namespace ValroNia.Modules.BRILELINControls
             _BrilelinNumber = _numberStr;
             SetValue(BrilelinPickerValueProperty, _numberStr);
 
-            pPopUp2.IsOpen = false;
+            pPopUp.IsOpen = false;
 
             if (BrilelinBtnClick != null)
                 BrilelinBtnClick(this, args);
@@ -429,7 +429,7 @@ namespace ValroNia.Modules.BRILELINControls
 
         public void PickerItemClick(object sender, EventArgs args)
         {
-            pPopUp2.IsOpen = false;
+            pPopUp.IsOpen = false;
         }
 
 

@@ -79,8 +79,8 @@ namespace ValroNia.Modules.BRILELINControls
         {
 
             Frame popup;
-            int rows = 0;
             int columns = 0;
+            int rows = 0;
 
             p_BackGroundgrid = new BrilelinGrid();
             p_PopUpContent = new BrilelinGrid();
@@ -106,19 +106,19 @@ namespace ValroNia.Modules.BRILELINControls
 
             if (_BrilelinSelectList.Count == 1 || _BrilelinSelectList.Count == 2 || _BrilelinSelectList.Count == 3 || _BrilelinSelectList.Count == 4)
             {
-                rows = 1;
-                columns = 4;
+                columns = 1;
+                rows = 4;
             }
             else
             {
-                rows = 2;
+                columns = 2;
                 if (_BrilelinSelectList.Count % 2 > 0)
                 {
-                    columns = (_BrilelinSelectList.Count / 2) + 1;
+                    rows = (_BrilelinSelectList.Count / 2) + 1;
                 }
                 else
                 {
-                    columns = _BrilelinSelectList.Count / 2;
+                    rows = _BrilelinSelectList.Count / 2;
                 }
             }
 
@@ -145,18 +145,18 @@ namespace ValroNia.Modules.BRILELINControls
             p_PopUpContent.Children.Add(popup, 0, 1);
 
 
-            for (int c = 0; c < rows; c++)
+            for (int c = 0; c < columns; c++)
             {
                 p_PickListGrid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
             }
 
-            for (int r = 0; r < columns; r++)
+            for (int r = 0; r < rows; r++)
             {
                 p_PickListGrid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(1, GridUnitType.Star) });
             }
 
-            int row = 0;
             int column = 0;
+            int row = 0;
 
             for (int select = 0; select < _BrilelinSelectList.Count; select++)
             {
@@ -176,22 +176,22 @@ namespace ValroNia.Modules.BRILELINControls
                 picklistlabel.DaldeNexID = _BrilelinSelectList[select].id;
                 frame.Content = picklistlabel;
 
-                p_PickListGrid.Children.Add(frame, row, column);
+                p_PickListGrid.Children.Add(frame, column, row);
 
-                if (rows == 2 && row == 1)
+                if (columns == 2 && column == 1)
                 {
-                    row = 0;
-                    column++;
+                    column = 0;
+                    row++;
 
                 }
-                else if (rows == 1)
+                else if (columns == 1)
                 {
-                    row = 0;
-                    column++;
+                    column = 0;
+                    row++;
                 }
                 else
                 {
-                    row = 1;
+                    column = 1;
                 }
 
             }

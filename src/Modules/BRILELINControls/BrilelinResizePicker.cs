@@ -14,7 +14,7 @@ namespace ValroNia.Modules.BRILELINControls
     {
         private Frame _frame;
         private Label _label;
-        private BrilelinIconLabel _searchIcon;
+        private BrilelinIconLabel _pickerIcon;
         private BrilelinGrid _Grid;
         private BrilelinGrid _MainGrid;
         private StackLayout _stackedlayout;
@@ -128,20 +128,20 @@ namespace ValroNia.Modules.BRILELINControls
             _Grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(10, GridUnitType.Star) });
 
             // formatting for the picker button and label.
-            _searchIcon = new BrilelinIconLabel();
-            _searchIcon.BrilelinFontFamily = BrilelinFontFamilyOptions.FontAwsomeDuo;
-            _searchIcon.BrilelinIconString = "chevron-circle-down-primary";
-            _searchIcon.BrilelinIconDuoString = "chevron-circle-down-secondary";
-            _searchIcon.BrilelinIconColor = Color.FromHex("#3676e8");
-            _searchIcon.BrilelinIconDuoColor = Color.White;
-            _searchIcon.BrilelinIconFontSize = 32;
-            _searchIcon.BrilelinBtnClick += TapperCall;
+            _pickerIcon = new BrilelinIconLabel();
+            _pickerIcon.BrilelinFontFamily = BrilelinFontFamilyOptions.FontAwsomeDuo;
+            _pickerIcon.BrilelinIconString = "chevron-circle-down-primary";
+            _pickerIcon.BrilelinIconDuoString = "chevron-circle-down-secondary";
+            _pickerIcon.BrilelinIconColor = Color.FromHex("#3676e8");
+            _pickerIcon.BrilelinIconDuoColor = Color.White;
+            _pickerIcon.BrilelinIconFontSize = 32;
+            _pickerIcon.BrilelinBtnClick += TapperCall;
 
             
             _label.Padding = AdjustThickness(2, 0, 0, 0);
 
             _Grid.Children.Add(_label, 0, 9, 0, 1);
-            _Grid.Children.Add(_searchIcon, 9, 10, 0, 1);
+            _Grid.Children.Add(_pickerIcon, 9, 10, 0, 1);
             _MainGrid.Children.Add(_Grid, 0, 1, 0, 1);
             _MainGrid.Children.Add(_sfPopupLayout, 0, 1, 0, 1);
         }
@@ -691,7 +691,7 @@ namespace ValroNia.Modules.BRILELINControls
         {
             int lb_strlen = p_text.Length;
             double lb_retheight = 0;
-            double lb_rethlfight = 0;
+            double lb_calcheight = 0;
 
             if (lb_strlen < 60)
             {
@@ -700,16 +700,16 @@ namespace ValroNia.Modules.BRILELINControls
 
             else
             {
-                lb_rethlfight = (double)Math.Truncate((decimal)((lb_strlen - 60) / 30));
+                lb_calcheight = (double)Math.Truncate((decimal)((lb_strlen - 60) / 30));
 
-                if (lb_rethlfight == 0)
+                if (lb_calcheight == 0)
                 {
-                    lb_rethlfight = 2;
+                    lb_calcheight = 2;
                 }
 
-                lb_rethlfight = lb_rethlfight * 45;
+                lb_calcheight = lb_calcheight * 45;
 
-                lb_retheight = lb_rethlfight;
+                lb_retheight = lb_calcheight;
 
             }
 
