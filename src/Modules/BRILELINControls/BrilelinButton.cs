@@ -354,9 +354,9 @@ namespace ValroNia.Modules.BRILELINControls
 
         public string BrilelinIconDuoString
         {
-            get { return _BrilelinIconString2; }
+            get { return _BrilelinIconDuoString; }
             set {
-                _BrilelinIconString2 = value;
+                _BrilelinIconDuoString = value;
                 if (_BrilelinRepaintingHappening == false)
                 {
                     RePaintButton();
@@ -366,10 +366,10 @@ namespace ValroNia.Modules.BRILELINControls
          
         public Color BrilelinIconColor
         {
-            get { return _BrilelinIconColor1; }
+            get { return _BrilelinIconColor; }
             set
             {
-                _BrilelinIconColor1 = value;
+                _BrilelinIconColor = value;
                 if (_BrilelinRepaintingHappening == false)
                 {
                     RePaintButton();
@@ -378,10 +378,10 @@ namespace ValroNia.Modules.BRILELINControls
         }
         public Color BrilelinIconDuoColor
         {
-            get { return _BrilelinIconColor2; }
+            get { return _BrilelinIconDuoColor; }
             set
             {
-                _BrilelinIconColor2 = value;
+                _BrilelinIconDuoColor = value;
                 if (_BrilelinRepaintingHappening == false)
                 {
                     RePaintButton();
@@ -434,10 +434,10 @@ namespace ValroNia.Modules.BRILELINControls
         //title varibale
         string _BrilelinTitleText = "Image Edit";
         string _BrilelinIconString = "";
-        string _BrilelinIconString2 = "";
+        string _BrilelinIconDuoString = "";
 
-        Color _BrilelinIconColor1 = Color.White;
-        Color _BrilelinIconColor2 = Color.Default;
+        Color _BrilelinIconColor = Color.White;
+        Color _BrilelinIconDuoColor = Color.Default;
         List<string> _BrilelinValueID = new List<string>();
 
         bool _BrilelinRepaintingHappening = false;
@@ -505,9 +505,9 @@ namespace ValroNia.Modules.BRILELINControls
                 p_IconInnerGrid.HorizontalOptions = LayoutOptions.Center;
                 p_IconInnerGrid.VerticalOptions = LayoutOptions.Center;
                 _BrilelinIconString = "camera-retro-primary";
-                _BrilelinIconString2 = "camera-retro-secondary";
-                _BrilelinIconColor2 = Color.FromHex("#a9c4f5");
-                _BrilelinIconColor1 = Color.White;
+                _BrilelinIconDuoString = "camera-retro-secondary";
+                _BrilelinIconDuoColor = Color.FromHex("#a9c4f5");
+                _BrilelinIconColor = Color.White;
                 _BrilelinIconABLayout = GenIconImage();
                 p_IconInnerGrid.Children.Add(_BrilelinIconABLayout);
                 p_IconControlGrid.Children.Add(p_IconInnerGrid);
@@ -612,9 +612,9 @@ namespace ValroNia.Modules.BRILELINControls
                         p_IconInnerGrid.HorizontalOptions = LayoutOptions.Center;
                         p_IconInnerGrid.VerticalOptions = LayoutOptions.Center;
                         _BrilelinIconString = "camera-retro-primary";
-                        _BrilelinIconColor1 = Color.White;
-                        _BrilelinIconColor2 = Color.FromHex("#a9c4f5");
-                        _BrilelinIconString2 = "camera-retro-secondary";
+                        _BrilelinIconColor = Color.White;
+                        _BrilelinIconDuoColor = Color.FromHex("#a9c4f5");
+                        _BrilelinIconDuoString = "camera-retro-secondary";
 
                         _BrilelinIconABLayout = GenIconImage();
                         p_IconInnerGrid.Margin = new Thickness(10, 10, 10, 10 );
@@ -703,7 +703,7 @@ namespace ValroNia.Modules.BRILELINControls
                     break;
                 case BrilelinButtonState.Count:
                     {
-                    Grid BrilelinGrid = new Grid()
+                    Grid BrilelinCountGrid = new Grid()
                     {
                         HorizontalOptions = LayoutOptions.CenterAndExpand,
                         VerticalOptions = LayoutOptions.CenterAndExpand,
@@ -724,7 +724,7 @@ namespace ValroNia.Modules.BRILELINControls
                     btn_label.TextColor = _BrilelinDefaultTextColor;
                     btn_label.FontAttributes = FontAttributes.Bold;
                     btn_label.HorizontalOptions = LayoutOptions.EndAndExpand;
-                    BrilelinGrid.Children.Add(btn_label, 0, 1, 0, 1);
+                    BrilelinCountGrid.Children.Add(btn_label, 0, 1, 0, 1);
                     btn_count.HorizontalTextAlignment = TextAlignment.Center;
                     btn_count.VerticalTextAlignment = TextAlignment.Center;
                     btn_count.FontSize  = BrilelinScreenGenStruct.AdjustFontSize(20) ;
@@ -732,10 +732,10 @@ namespace ValroNia.Modules.BRILELINControls
                     btn_count.TextColor = _BrilelinDefaultCountColor;
                     btn_count.FontAttributes = FontAttributes.Bold;
                     btn_count.HorizontalOptions = LayoutOptions.FillAndExpand;
-                    BrilelinGrid.Children.Add(btn_count, 1, 2, 0, 1);
+                    BrilelinCountGrid.Children.Add(btn_count, 1, 2, 0, 1);
                     this.BackgroundColor = this.BrilelinBackGroundColor;
                     this.HasShadow = false;
-                    this.Content = BrilelinGrid;   //grid to allow the tap gestures to work , center
+                    this.Content = BrilelinCountGrid;   //grid to allow the tap gestures to work , center
                     }
 
                     break;
@@ -812,10 +812,10 @@ namespace ValroNia.Modules.BRILELINControls
             if (_BrilelinIconString != "")
             {
                 //font awsome duo layer
-                if (_BrilelinIconString2 .Trim().Length > 0)
+                if (_BrilelinIconDuoString .Trim().Length > 0)
                 {
-                    g_Icon1.Source = BrilelinDFunctions.BrilelinFontImageGet(this._BrilelinFontFamily, _BrilelinIconString, _BrilelinIconFontSize, _BrilelinIconColor1);
-                    g_Icon2.Source = BrilelinDFunctions.BrilelinFontImageGet(this._BrilelinFontFamily, _BrilelinIconString2 , _BrilelinIconFontSize , _BrilelinIconColor2 );
+                    g_Icon1.Source = BrilelinDFunctions.BrilelinFontImageGet(this._BrilelinFontFamily, _BrilelinIconString, _BrilelinIconFontSize, _BrilelinIconColor);
+                    g_Icon2.Source = BrilelinDFunctions.BrilelinFontImageGet(this._BrilelinFontFamily, _BrilelinIconDuoString , _BrilelinIconFontSize , _BrilelinIconDuoColor );
                     AbsoluteLayout.SetLayoutBounds(g_Icon1, new Rectangle(0, 0, 1, 1));
                     AbsoluteLayout.SetLayoutFlags(g_Icon1, AbsoluteLayoutFlags.All);
                     AbsoluteLayout.SetLayoutBounds(g_Icon2, new Rectangle(0, 0, 1, 1));
@@ -825,7 +825,7 @@ namespace ValroNia.Modules.BRILELINControls
 
                 }else
                 {
-                    g_Icon1.Source = BrilelinDFunctions.BrilelinFontImageGet(this._BrilelinFontFamily, _BrilelinIconString, _BrilelinIconFontSize, _BrilelinIconColor1);
+                    g_Icon1.Source = BrilelinDFunctions.BrilelinFontImageGet(this._BrilelinFontFamily, _BrilelinIconString, _BrilelinIconFontSize, _BrilelinIconColor);
                     AbsoluteLayout.SetLayoutBounds(g_Icon1, new Rectangle(0, 0, 1, 1));
                     AbsoluteLayout.SetLayoutFlags(g_Icon1, AbsoluteLayoutFlags.All);
                    

@@ -19,9 +19,9 @@ namespace ValroNia.Modules.BRILELINControls
         private Xamarin.Forms.Color _BrilelinDefaultImageColor = Xamarin.Forms.Color.DarkGray;
         private Xamarin.Forms.Color _BrilelinDefaultBackGroundColor = Xamarin.Forms.Color.CornflowerBlue;
         private string _BrilelinIconString = "";
-        private string _BrilelinIconString2 = "";
-        private Xamarin.Forms.Color _BrilelinIconColor1 = Xamarin.Forms.Color.White;
-        private Xamarin.Forms.Color _BrilelinIconColor2 = Xamarin.Forms.Color.Default;
+        private string _BrilelinIconDuoString = "";
+        private Xamarin.Forms.Color _BrilelinIconColor = Xamarin.Forms.Color.White;
+        private Xamarin.Forms.Color _BrilelinIconDuoColor = Xamarin.Forms.Color.Default;
         public string _BrilelinIconSpecialColor = "";
         public double _BrilelinFontSize = BrilelinScreenGenStruct.AdjustFontSize(40);
         public double _BrilelinIconFontSize = BrilelinScreenGenStruct.AdjustFontSize(40);
@@ -233,13 +233,13 @@ namespace ValroNia.Modules.BRILELINControls
         {
             get
             {
-                return _BrilelinIconString2;
+                return _BrilelinIconDuoString;
             }
 
 
             set
             {
-                _BrilelinIconString2 = value;
+                _BrilelinIconDuoString = value;
                 ResetIcon();
             }
         }
@@ -251,13 +251,13 @@ namespace ValroNia.Modules.BRILELINControls
         {
             get
             {
-                return _BrilelinIconColor1;
+                return _BrilelinIconColor;
             }
 
 
             set
             {
-                _BrilelinIconColor1 = value;
+                _BrilelinIconColor = value;
                 ResetIcon();
             }
         }
@@ -267,13 +267,13 @@ namespace ValroNia.Modules.BRILELINControls
         {
             get
             {
-                return _BrilelinIconColor2;
+                return _BrilelinIconDuoColor;
             }
 
 
             set
             {
-                _BrilelinIconColor2 = value;
+                _BrilelinIconDuoColor = value;
                 ResetIcon();
             }
         }
@@ -349,12 +349,12 @@ namespace ValroNia.Modules.BRILELINControls
 
             Xamarin.Forms.Image BrilelinImagePrimary = new Xamarin.Forms.Image();
             Xamarin.Forms.Image BrilelinImageSecondary = new Xamarin.Forms.Image();
-            if (_BrilelinIconString2 != null)
+            if (_BrilelinIconDuoString != null)
             {
-                if (_BrilelinIconString2.Trim().Length > 0)
+                if (_BrilelinIconDuoString.Trim().Length > 0)
                 {
-                    BrilelinImagePrimary.Source = BrilelinFontImageGet(_BrilelinFontFamily, _BrilelinIconString, _BrilelinIconFontSize, _BrilelinIconColor1);
-                    BrilelinImageSecondary.Source = BrilelinFontImageGet(_BrilelinFontFamily, _BrilelinIconString2, _BrilelinIconFontSize, _BrilelinIconColor2);
+                    BrilelinImagePrimary.Source = BrilelinFontImageGet(_BrilelinFontFamily, _BrilelinIconString, _BrilelinIconFontSize, _BrilelinIconColor);
+                    BrilelinImageSecondary.Source = BrilelinFontImageGet(_BrilelinFontFamily, _BrilelinIconDuoString, _BrilelinIconFontSize, _BrilelinIconDuoColor);
 
                     AbsoluteLayout.SetLayoutBounds(BrilelinImagePrimary, new Rectangle(0, 0, 1, 1));
                     AbsoluteLayout.SetLayoutFlags(BrilelinImagePrimary, AbsoluteLayoutFlags.All);
@@ -367,7 +367,7 @@ namespace ValroNia.Modules.BRILELINControls
                 }
                 else
                 {
-                    BrilelinImagePrimary.Source = BrilelinFontImageGet(_BrilelinFontFamily, _BrilelinIconString, _BrilelinIconFontSize, _BrilelinIconColor1);
+                    BrilelinImagePrimary.Source = BrilelinFontImageGet(_BrilelinFontFamily, _BrilelinIconString, _BrilelinIconFontSize, _BrilelinIconColor);
                     AbsoluteLayout.SetLayoutBounds(BrilelinImagePrimary, new Rectangle(0, 0, 1, 1));
                     AbsoluteLayout.SetLayoutFlags(BrilelinImagePrimary, AbsoluteLayoutFlags.All);
                     BrilelinAbsoluteLayout.Children.Add(BrilelinImagePrimary);

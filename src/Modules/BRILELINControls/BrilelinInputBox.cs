@@ -74,7 +74,7 @@ namespace ValroNia.Modules.BRILELINControls
             p_PopUpContent.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
             p_PopUpContent.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
             p_PopUpContent.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-            Label IconLable = new Label
+            Label IconLabel = new Label
             {
                 Text = p_IconText,
                 TextColor = Color.White,
@@ -87,13 +87,13 @@ namespace ValroNia.Modules.BRILELINControls
             switch (Device.RuntimePlatform)
             {
                 case Device.UWP:
-                    IconLable.FontFamily = "/Assets/Font Awesome 5 Free-Solid-900.otf#Font Awesome 5 Free";
+                    IconLabel.FontFamily = "/Assets/Font Awesome 5 Free-Solid-900.otf#Font Awesome 5 Free";
                     break;
                 case Device.Android:
-                    IconLable.FontFamily = "Font Awesome 5 Free-Solid-900.otf#Font Awesome 5 Free Solid";
+                    IconLabel.FontFamily = "Font Awesome 5 Free-Solid-900.otf#Font Awesome 5 Free Solid";
                     break;
                 case Device.iOS:
-                    IconLable.FontFamily = "Font Awesome 5 Free";
+                    IconLabel.FontFamily = "Font Awesome 5 Free";
                     break;
             }
 
@@ -103,11 +103,11 @@ namespace ValroNia.Modules.BRILELINControls
                 Padding = new Thickness(10, 10, 10, 10),
                 Children =
                    {
-                        IconLable
+                        IconLabel
                     }
             };
             p_PopUpContent.Children.Add(TitleStack, 0, 0);
-            Label ContentLable = new Label
+            Label ContentLabel = new Label
             {
                 Text = _InputBoxContent,
                 HorizontalTextAlignment = TextAlignment.Center,
@@ -115,7 +115,7 @@ namespace ValroNia.Modules.BRILELINControls
                 FontSize = BrilelinScreenGenStruct.AdjustFontSize(20)
 
             };
-            p_PopUpContent.Children.Add(ContentLable, 0, 1);
+            p_PopUpContent.Children.Add(ContentLabel, 0, 1);
             p_PopUpContent.Children.Add(_entry, 0, 2);
             var DataButtonCancelBut = new Label();
             var DataButtonOKBut = new Label();
@@ -125,20 +125,20 @@ namespace ValroNia.Modules.BRILELINControls
             DataButtonOKBut.HorizontalTextAlignment = TextAlignment.Center;
             DataButtonOKBut.VerticalTextAlignment = TextAlignment.Center;
             DataButtonOKBut.FontSize = BrilelinScreenGenStruct.AdjustFontSize(20);
-            var tapButGestureRecognizer2OK = new TapGestureRecognizer();
-            tapButGestureRecognizer2OK.Tapped += TapButEvent;
-            tapButGestureRecognizer2OK.NumberOfTapsRequired = 1;
-            DataButtonOKBut.GestureRecognizers.Add(tapButGestureRecognizer2OK);
+            var tapButGestureRecognizerOK = new TapGestureRecognizer();
+            tapButGestureRecognizerOK.Tapped += TapButEvent;
+            tapButGestureRecognizerOK.NumberOfTapsRequired = 1;
+            DataButtonOKBut.GestureRecognizers.Add(tapButGestureRecognizerOK);
             DataButtonCancelBut.Text = "Cancel";
             DataButtonCancelBut.TextColor = Color.Black;
             DataButtonCancelBut.BackgroundColor = Color.LightGray;
             DataButtonCancelBut.HorizontalTextAlignment = TextAlignment.Center;
             DataButtonCancelBut.VerticalTextAlignment = TextAlignment.Center;
             DataButtonCancelBut.FontSize = BrilelinScreenGenStruct.AdjustFontSize(20);
-            var tapButGestureRecognizer3Cancel = new TapGestureRecognizer();
-            tapButGestureRecognizer3Cancel.Tapped += TapButEvent;
-            tapButGestureRecognizer3Cancel.NumberOfTapsRequired = 1;
-            DataButtonCancelBut.GestureRecognizers.Add(tapButGestureRecognizer3Cancel);
+            var tapButGestureRecognizerCancel = new TapGestureRecognizer();
+            tapButGestureRecognizerCancel.Tapped += TapButEvent;
+            tapButGestureRecognizerCancel.NumberOfTapsRequired = 1;
+            DataButtonCancelBut.GestureRecognizers.Add(tapButGestureRecognizerCancel);
             var InputButton = new BrilelinGrid();
             InputButton.BackgroundColor = Color.White;
             InputButton.ColumnSpacing = 2;
@@ -147,7 +147,7 @@ namespace ValroNia.Modules.BRILELINControls
             InputButton.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
             InputButton.Children.Add(DataButtonOKBut, 0, 0);
             InputButton.Children.Add(DataButtonCancelBut, 1, 0);
-            var DelButStackFrame = new StackLayout
+            var InputButStackFrame = new StackLayout
             {
                 BackgroundColor = Color.LightGray,
                 Padding = new Thickness(5, 5, 5, 5),
@@ -156,7 +156,7 @@ namespace ValroNia.Modules.BRILELINControls
                     InputButton
                 }
             };
-            p_PopUpContent.Children.Add(DelButStackFrame, 0, 3);
+            p_PopUpContent.Children.Add(InputButStackFrame, 0, 3);
             _MainPageGrid.Children.Add(p_BackGroundgrid);
 
         }

@@ -69,55 +69,55 @@ namespace ValroNia.Modules.BRILELINControls
 
             DataTemplate HeaderTemp = new DataTemplate(() =>
             {
-                StackLayout led = new StackLayout();
-                led.Margin = new Thickness(10, 10, 10, 10);
-                BrilelinGrid tb = new BrilelinGrid();
-                BrilelinGrid img = new BrilelinGrid();
-                tb.VerticalOptions = LayoutOptions.Fill;
-                tb.HorizontalOptions = LayoutOptions.Fill;
+                StackLayout headerStack = new StackLayout();
+                headerStack.Margin = new Thickness(10, 10, 10, 10);
+                BrilelinGrid iconGrid = new BrilelinGrid();
+                BrilelinGrid iconInnerGrid = new BrilelinGrid();
+                iconGrid.VerticalOptions = LayoutOptions.Fill;
+                iconGrid.HorizontalOptions = LayoutOptions.Fill;
                            
-                img.HorizontalOptions = LayoutOptions.Center;
-                img.VerticalOptions = LayoutOptions.Center;
-                Image co = new Image();                
-                Label ld = new Label();
-                ld.Text = "";
+                iconInnerGrid.HorizontalOptions = LayoutOptions.Center;
+                iconInnerGrid.VerticalOptions = LayoutOptions.Center;
+                Image iconImage = new Image();                
+                Label headerLabel = new Label();
+                headerLabel.Text = "";
                 switch (_boxIcon)
                 {                                         
                     case BrilelinMessageBoxIcons.Alert:
-                        co.Source =BrilelinDFunctions.BrilelinFontImageGet(BrilelinFontFamilyOptions.FontAwsome, "exclamation-triangle", 20, Color.White);
-                        ld.Text = "Alert !";
+                        iconImage.Source =BrilelinDFunctions.BrilelinFontImageGet(BrilelinFontFamilyOptions.FontAwsome, "exclamation-triangle", 20, Color.White);
+                        headerLabel.Text = "Alert !";
                         break;
                     case BrilelinMessageBoxIcons.Cancel:
-                        co.Source = BrilelinDFunctions.BrilelinFontImageGet(BrilelinFontFamilyOptions.FontAwsome, "times-circle", 20, Color.White);
-                        ld.Text = "Cancel";
+                        iconImage.Source = BrilelinDFunctions.BrilelinFontImageGet(BrilelinFontFamilyOptions.FontAwsome, "times-circle", 20, Color.White);
+                        headerLabel.Text = "Cancel";
                         break;
                     case BrilelinMessageBoxIcons.Information:
-                        co.Source = BrilelinDFunctions.BrilelinFontImageGet(BrilelinFontFamilyOptions.FontAwsome, "info-circle", 20, Color.White);
-                        ld.Text = "Information";
+                        iconImage.Source = BrilelinDFunctions.BrilelinFontImageGet(BrilelinFontFamilyOptions.FontAwsome, "info-circle", 20, Color.White);
+                        headerLabel.Text = "Information";
                         break;
                     case BrilelinMessageBoxIcons.Question:
-                        co.Source = BrilelinDFunctions.BrilelinFontImageGet(BrilelinFontFamilyOptions.FontAwsome, "question-circle", 20, Color.White);
-                        ld.Text = "Question";
+                        iconImage.Source = BrilelinDFunctions.BrilelinFontImageGet(BrilelinFontFamilyOptions.FontAwsome, "question-circle", 20, Color.White);
+                        headerLabel.Text = "Question";
                         break;
                     case BrilelinMessageBoxIcons.Success:
-                        co.Source = BrilelinDFunctions.BrilelinFontImageGet(BrilelinFontFamilyOptions.FontAwsome, "check-circle", 20, Color.White);
-                        ld.Text = "Success";
+                        iconImage.Source = BrilelinDFunctions.BrilelinFontImageGet(BrilelinFontFamilyOptions.FontAwsome, "check-circle", 20, Color.White);
+                        headerLabel.Text = "Success";
                         break;
                 }
                
-                img.Children.Add(co);
-                tb.Children.Add(img);
+                iconInnerGrid.Children.Add(iconImage);
+                iconGrid.Children.Add(iconInnerGrid);
                 
                
-                tb.HorizontalOptions = LayoutOptions.EndAndExpand ;
-                tb.VerticalOptions = LayoutOptions.Center;
-                ld.HorizontalOptions = LayoutOptions.StartAndExpand;
-                ld.VerticalOptions = LayoutOptions.Center;
-                ld.TextColor = Color.White;
-                led.Orientation = StackOrientation.Horizontal;
-                led.Children.Add(tb);
-                led.Children.Add(ld);
-                return led;
+                iconGrid.HorizontalOptions = LayoutOptions.EndAndExpand ;
+                iconGrid.VerticalOptions = LayoutOptions.Center;
+                headerLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
+                headerLabel.VerticalOptions = LayoutOptions.Center;
+                headerLabel.TextColor = Color.White;
+                headerStack.Orientation = StackOrientation.Horizontal;
+                headerStack.Children.Add(iconGrid);
+                headerStack.Children.Add(headerLabel);
+                return headerStack;
             });
             Grid p_footergrid = new Grid();
             p_footergrid.RowDefinitions.Add(new RowDefinition());
@@ -258,12 +258,12 @@ namespace ValroNia.Modules.BRILELINControls
 
            DataTemplate ContentTemp = new DataTemplate(() =>
             {
-                StackLayout opk = new StackLayout();
+                StackLayout contentStack = new StackLayout();
                 if(_messageboxmode == BrilelinMessageMode.Message)
                 {
                     Label p_conln = new Label();
                     p_conln.Text =_MessageBoxContent;                   
-                    opk.Children.Add(p_conln);
+                    contentStack.Children.Add(p_conln);
                 }
                 else
                 {
@@ -271,12 +271,12 @@ namespace ValroNia.Modules.BRILELINControls
                     p_conln.Text = _entryquestiontext;
                     _eistxtbox = new Entry();
                     
-                    opk.Children.Add(p_conln);
-                    opk.Children.Add(_eistxtbox);
+                    contentStack.Children.Add(p_conln);
+                    contentStack.Children.Add(_eistxtbox);
                 }
               
                
-                return opk;
+                return contentStack;
             });
             pPopUp.PopupView.ContentTemplate = ContentTemp;
             pPopUp.PopupView.HeaderTemplate = HeaderTemp;

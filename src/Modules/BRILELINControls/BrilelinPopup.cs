@@ -107,11 +107,11 @@ namespace ValroNia.Modules.BRILELINControls
             brilelinHeader_Label.HorizontalTextAlignment = TextAlignment.Center;
             brilelinHeader_Label.VerticalTextAlignment = TextAlignment.Center;
           
-            DataTemplate temp1 = new DataTemplate(() =>
+            DataTemplate contentTemplate = new DataTemplate(() =>
             {
                 return _messageGrid;
             });
-            this.PopupView.ContentTemplate = temp1;
+            this.PopupView.ContentTemplate = contentTemplate;
         }
         public BrilelinPopup(BrilelinPopup.PopupType popupType, EventHandler popupClickEvent, String popupText = "")
         {
@@ -176,7 +176,7 @@ namespace ValroNia.Modules.BRILELINControls
             brilelinHeader_Label.HorizontalTextAlignment = TextAlignment.Center;
             brilelinHeader_Label.VerticalTextAlignment = TextAlignment.Center;
            
-            DataTemplate temp1 = new DataTemplate(() =>
+            DataTemplate contentTemplate = new DataTemplate(() =>
             {
                 return _messageGrid;
             });
@@ -223,7 +223,7 @@ namespace ValroNia.Modules.BRILELINControls
                     break;
             }
             this.BrilelinBtnClickEvent += popupClickEvent;
-            this.PopupView.ContentTemplate = temp1;
+            this.PopupView.ContentTemplate = contentTemplate;
         }
 
         void _ButtonClick(object obj, EventArgs e)
