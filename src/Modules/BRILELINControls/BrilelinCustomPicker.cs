@@ -674,12 +674,10 @@ namespace ValroNia.Modules.BRILELINControls
             string pDefaultRowToShow = "0";
 
 
-            StackLayout BrilelinHeaderLayout = new StackLayout();
 
             ScrollView BrilelinScrollView = new ScrollView();
 
 
-             BrilelinHeaderLayout = new StackLayout(); 
 
 
             
@@ -932,7 +930,7 @@ namespace ValroNia.Modules.BRILELINControls
             }
             else
             {
-                pUnit = (double)Math.Truncate((decimal)((pNameLength - 60) / 30));
+                pUnit = (pNameLength - 60) / 30;
 
                 if (pUnit == 0)
                 {

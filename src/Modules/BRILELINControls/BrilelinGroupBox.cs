@@ -90,11 +90,9 @@ namespace ValroNia.Modules.BRILELINControls
             bool pMapOrderFixed = false;
             List<BrilelinGroupboxMap> pMapSorted;
             int pColstart = 0;
-            int pNumColumns = 0;
             int pColEmpty = 0;
             int pStartRow = 0;
 
-            var pFlexLayout = new FlexLayout();
 
 
             _BrilelinControlVisible = false;

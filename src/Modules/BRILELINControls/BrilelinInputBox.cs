@@ -48,7 +48,7 @@ namespace ValroNia.Modules.BRILELINControls
             {
                 BorderColor = BrilelinGlobals.g_themecolor2,
                 HasShadow = true,
-                CornerRadius = (float)30,
+                CornerRadius = 30,
                 Margin = new Thickness(5, 5, 5, 5),
                 Padding = new Thickness(0, 0, 0, 0),
                 Content = p_PopUpContent
@@ -203,8 +203,7 @@ namespace ValroNia.Modules.BRILELINControls
             p_BackGroundgrid = null;
             var lab = (Label)sender;
             _buttonClickedValue = lab.Text.ToUpper();
-            EventHandler handler = BrilelinButtonReturn;
-            handler?.Invoke(this, null); 
+            BrilelinButtonReturn?.Invoke(this, null); 
 
         }
         public string BrilelinButtonReturnValue
@@ -306,7 +305,7 @@ namespace ValroNia.Modules.BRILELINControls
             {
                 return;
             }
-            string data = _entry.Text.ToString();
+            string data = _entry.Text;
             switch (_masked)
             {
 
@@ -407,7 +406,7 @@ namespace ValroNia.Modules.BRILELINControls
                     {
                         try
                         {
-                            DateTime myDate = DateTime.Parse(_entry.Text);
+                            DateTime.Parse(_entry.Text);
                             _entry.TextColor = Color.Default;
                         }
                         catch
@@ -501,13 +500,12 @@ namespace ValroNia.Modules.BRILELINControls
                     CharLocationKeyValue = null;
                     return;
                 }
-                Dictionary<int, char> _CharLocationKeyValue = new Dictionary<int, char>();
+                CharLocationKeyValue = new Dictionary<int, char>();
                 for (int i = 0; i < _mask.Length; i++)
                 {
                     if (_mask[i] != 'X')
-                        _CharLocationKeyValue.Add(i, _mask[i]);
+                        CharLocationKeyValue.Add(i, _mask[i]);
                 }
-                CharLocationKeyValue = _CharLocationKeyValue;
                 string text = _entry.Text;
                 if (string.IsNullOrWhiteSpace(text) || CharLocationKeyValue == null)
                     return;

@@ -32,7 +32,7 @@ namespace ValroNia.Modules.BRILELINControls
         public int BrilelinHeight
         {
             get { return _BrilelinHeight; }
-            set { _BrilelinHeight = value;HeightRequest = (double)_BrilelinHeight; }
+            set { _BrilelinHeight = value;HeightRequest = _BrilelinHeight; }
         }
 
         public BrilelinGroupBox BrilelinGroupBox

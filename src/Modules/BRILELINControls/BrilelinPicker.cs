@@ -440,7 +440,7 @@ namespace ValroNia.Modules.BRILELINControls
                     if (_BrilelinSelectList.Count == 0)
                     {
                         BrilelinFieldOptions _item = new BrilelinFieldOptions();
-                        _item.display = " - N/A - ";
+                        _item.display = _BrilelinPickerNullValue;
                         _item.id = "";
                         _BrilelinSelectList.Add(_item);
                     }
@@ -671,10 +671,7 @@ namespace ValroNia.Modules.BRILELINControls
                     _EispopupMainGrid.ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(1, GridUnitType.Star) });
                     _EispopupMainGrid.RowDefinitions.Add(new RowDefinition() { Height = new GridLength(11, GridUnitType.Star) });
 
-                    StackLayout TemplateData = new StackLayout();
-                    TemplateData = _pickerList;
-
-                    _pickerListScroll.Content = TemplateData;
+                    _pickerListScroll.Content = _pickerList;
 
                     _EispopupMainGrid.Children.Add(_pickerListScroll, 0, 1, 0, 1);
 
@@ -702,7 +699,7 @@ namespace ValroNia.Modules.BRILELINControls
             if (_length <60) { _result = 45; }
             else
             {
-                _temp = (double)Math.Truncate((decimal)((_length- 60) / 30));
+                _temp = (_length- 60) / 30;
                 if (_temp == 0) { _temp = 2; }
                 _temp = _temp * 45;
                 _result = _temp;

@@ -657,10 +657,7 @@ namespace ValroNia.Modules.BRILELINControls
                 _EispopupMainGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
                 _EispopupMainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(11, GridUnitType.Star) });
 
-                StackLayout _lb_pickerList = new StackLayout();
-                _lb_pickerList = _pickerList;
-
-                _pickerListScroll.Content = _lb_pickerList;
+                _pickerListScroll.Content = _pickerList;
                 _EispopupMainGrid.Children.Add(_pickerListScroll, 0, 1, 0, 1);
 
                 return _EispopupMainGrid;
@@ -700,7 +697,7 @@ namespace ValroNia.Modules.BRILELINControls
 
             else
             {
-                lb_calcheight = (double)Math.Truncate((decimal)((lb_strlen - 60) / 30));
+                lb_calcheight = (lb_strlen - 60) / 30;
 
                 if (lb_calcheight == 0)
                 {
