@@ -675,7 +675,7 @@ namespace ValroNia.Modules.BRILELINControls
 
 
 
-            ScrollView BrilelinScrollView = new ScrollView();
+            ScrollView BrilelinPickerScroll = new ScrollView();
 
 
 
@@ -904,7 +904,7 @@ namespace ValroNia.Modules.BRILELINControls
 
 
              Xamarin.Forms.View selectedItem = _BrilelinCurrentButtonSelected;
-             BrilelinScrollView.ScrollToAsync(selectedItem, ScrollToPosition.Center, false);
+             BrilelinPickerScroll.ScrollToAsync(selectedItem, ScrollToPosition.Center, false);
 
 
 
