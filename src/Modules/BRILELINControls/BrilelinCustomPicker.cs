@@ -222,15 +222,15 @@ namespace ValroNia.Modules.BRILELINControls
         public async void TapperCall(object sender, EventArgs args)
         {
 
-            string BrilelinSavedCurrentButtonSelectedIndex = _txtbox.Text;
+            string BrilelinSavedPickerText = _txtbox.Text;
 
-            if (BrilelinSavedCurrentButtonSelectedIndex==null)
+            if (BrilelinSavedPickerText==null)
             {
                 _BrilelinCurrentButtonSelectedIndex = 0;
             }
             else
             {
-                this.BrilelinPickerText = BrilelinSavedCurrentButtonSelectedIndex.ToString();
+                this.BrilelinPickerText = BrilelinSavedPickerText;
             }
 
             await GetList();
@@ -538,7 +538,7 @@ namespace ValroNia.Modules.BRILELINControls
             get { return _BrilelinOldData; }
             set
             {
-                bool found = true;
+                bool notFound = true;
 
                 _BrilelinOldData = value;
                 foreach (var x in _BrilelinSelectList)
@@ -547,13 +547,13 @@ namespace ValroNia.Modules.BRILELINControls
                     {
                         _txtbox.Text = x.display;
                         _BrilelinSelectedValue = value;
-                        found = false;
+                        notFound = false;
                         break;
                     }
                 }
 
 
-                if (found)
+                if (notFound)
                 {
                     if (_BrilelinSelectList.Count == 0)
                     {
@@ -669,17 +669,15 @@ namespace ValroNia.Modules.BRILELINControls
            List<string> pColWidthString;
             List<string> pCollistString;
             int popRowToShow = 0;
-            string pTemp = "";
-            string pTemp1 = "";
-            string pTemp2 = "0";
+            string pDefaultColToShow = "";
+            string pDefaultColWidths = "";
+            string pDefaultRowToShow = "0";
 
 
-            StackLayout BrilelinHeaderLayout = new StackLayout();
 
-            ScrollView BrilelinScrollView = new ScrollView();
+            ScrollView BrilelinPickerScroll = new ScrollView();
 
 
-             BrilelinHeaderLayout = new StackLayout(); 
 
 
             
@@ -766,15 +764,15 @@ namespace ValroNia.Modules.BRILELINControls
 
             if (_BrilelinMainList.Tables.Count > 1)
             {
-                pTemp2 = _BrilelinMainList.Tables[1].Rows[0].ItemArray[0].ToString();
-                pTemp = _BrilelinMainList.Tables[1].Rows[0].ItemArray[1].ToString();
-                pTemp1 = _BrilelinMainList.Tables[1].Rows[0].ItemArray[2].ToString();
+                pDefaultRowToShow = _BrilelinMainList.Tables[1].Rows[0].ItemArray[0].ToString();
+                pDefaultColToShow = _BrilelinMainList.Tables[1].Rows[0].ItemArray[1].ToString();
+                pDefaultColWidths = _BrilelinMainList.Tables[1].Rows[0].ItemArray[2].ToString();
             }
 
 
             if (_BrilelinColToShow == "")
             {
-                pCollistString = pTemp.Split(',').ToList<string>();
+                pCollistString = pDefaultColToShow.Split(',').ToList<string>();
             }
             else
             {
@@ -783,7 +781,7 @@ namespace ValroNia.Modules.BRILELINControls
 
             if (_BrilelinColWidths == "")
             {
-                pColWidthString = pTemp1.Split(',').ToList<string>();
+                pColWidthString = pDefaultColWidths.Split(',').ToList<string>();
             }
             else
             {
@@ -792,7 +790,7 @@ namespace ValroNia.Modules.BRILELINControls
 
             if (_BrilelinRowToShow == 0)
             {
-                popRowToShow = int.Parse(pTemp2);
+                popRowToShow = int.Parse(pDefaultRowToShow);
             }
             else
             {
@@ -906,7 +904,7 @@ namespace ValroNia.Modules.BRILELINControls
 
 
              Xamarin.Forms.View selectedItem = _BrilelinCurrentButtonSelected;
-             BrilelinScrollView.ScrollToAsync(selectedItem, ScrollToPosition.Center, false);
+             BrilelinPickerScroll.ScrollToAsync(selectedItem, ScrollToPosition.Center, false);
 
 
 
@@ -932,7 +930,7 @@ namespace ValroNia.Modules.BRILELINControls
             }
             else
             {
-                pUnit = (double)Math.Truncate((decimal)((pNameLength - 60) / 30));
+                pUnit = (pNameLength - 60) / 30;
 
                 if (pUnit == 0)
                 {
