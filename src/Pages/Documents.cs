@@ -302,7 +302,7 @@ namespace ValroNia.Pages
 
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinButtonCount = 1;
 
-                MainGrid.BrilelinMessageBoxOnPage.BrilelinBtnClickEvent += ReturnFromMessage;
+                MainGrid.BrilelinMessageBoxOnPage.BrilelinBtnClickEvent = ReturnFromMessage;
 
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinButton1Text = "OK";
 

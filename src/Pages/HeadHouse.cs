@@ -124,7 +124,7 @@ namespace ValroNia.Pages
 
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinButtonCount = 1;
 
-                MainGrid.BrilelinMessageBoxOnPage.BrilelinBtnClickEvent += ReturnFromCountyMessage;
+                MainGrid.BrilelinMessageBoxOnPage.BrilelinBtnClickEvent = ReturnFromCountyMessage;
 
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinButton1Text = "OK";
 
@@ -153,7 +153,7 @@ namespace ValroNia.Pages
 
                     MainGrid.BrilelinMessageBoxOnPage.BrilelinButtonCount = 1;
 
-                    MainGrid.BrilelinMessageBoxOnPage.BrilelinBtnClickEvent += ReturnFromMessage;
+                    MainGrid.BrilelinMessageBoxOnPage.BrilelinBtnClickEvent = ReturnFromMessage;
 
                     MainGrid.BrilelinMessageBoxOnPage.BrilelinButton1Text = "OK";
 

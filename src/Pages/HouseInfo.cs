@@ -125,7 +125,7 @@ namespace ValroNia.Pages
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinPopUpTitle = "Items left blank";
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinMessageText = "Following Items are missing:\n\r\n\r" + msg + "\r\n * blue fields are mandatory";
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinButtonCount = 1;
-                MainGrid.BrilelinMessageBoxOnPage.BrilelinBtnClickEvent += ReturnFromMessage;
+                MainGrid.BrilelinMessageBoxOnPage.BrilelinBtnClickEvent = ReturnFromMessage;
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinButton1Text = "OK";
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinPopUpHeight = 300;
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinHeadPert = 15;

@@ -140,7 +140,7 @@ namespace ValroNia.Pages
 
             countl = 0;
             grpbx_3 = new BrilelinGroupBox();
-            grpbx_3.BrilelinName = "grpbx_1";
+            grpbx_3.BrilelinName = "grpbx_3";
             grpbx_3.BrilelinTitle = "Are you dealing with any of the following critical issues?";
             grpbx_3.BrilelinGridCol = 0;
             table = dataResultStuff.dataSet.Tables[2];
@@ -192,7 +192,7 @@ namespace ValroNia.Pages
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinMessageText = "Following Items are missing:"
                                           + "\n\r" + "\n\r" + PreSaveResults + "\r\n * blue fields are mandatory";
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinButtonCount = 1;
-                MainGrid.BrilelinMessageBoxOnPage.BrilelinBtnClickEvent += ReturnFromMessage;
+                MainGrid.BrilelinMessageBoxOnPage.BrilelinBtnClickEvent = ReturnFromMessage;
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinButton1Text = "OK";
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinPopUpHeight = 300;
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinHeadPert = 15;
@@ -277,6 +277,7 @@ namespace ValroNia.Pages
             string Results = "";
 
             bool HHNeed = false;
+            if (grpbx_2 != null)
             foreach (BrilelinGroupboxMap pMapx in grpbx_2.BrilelinMapofControls)
             {
                 BrilelinCheckBox tmpControl = (BrilelinCheckBox)pMapx.pObject;

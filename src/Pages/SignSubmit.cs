@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Threading.Tasks;
 
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
@@ -127,12 +128,12 @@ namespace ValroNia.Pages
             if (PreSaveProc(sender, e) == "GOOD")
             {
                 //** Save all checkbox and any data on the screen
-                SaveSignature();
+                await SaveSignature();
                 await Navigation.PushAsync(new Ending());
             }
         }
 
-        private async void SaveSignature()
+        private async Task SaveSignature()
         {
             if (BrilelinGlobals.g_signKey == "")
             {
@@ -146,7 +147,7 @@ namespace ValroNia.Pages
 
                 await BrilelinDFunctions.BrilelinGetDataProc(Enums.StoredProcedure.AddImage, pValues);
                 var dataResultStuff = BrilelinGlobals.g_BrilelinServerCall.BrilelinReturnDataCall;
-                if (!dataResultStuff.IsthereData || dataResultStuff.dataSet.Tables[0].Rows.Count == 0) return; 
+                if (!dataResultStuff.IsthereData || dataResultStuff.dataSet.Tables[0].Rows.Count == 0) { BrilelinGlobals.g_signKey = ""; return; }
             }
             EISAPIWebFENRINORImageQueryItem pImageItem = new EISAPIWebFENRINORImageQueryItem();
 
@@ -165,7 +166,7 @@ namespace ValroNia.Pages
             pImageItem.jobid = "";
             pImageItem.subcategory = "sign";
 
-            Stream results = await pSignPad.GetImageStreamAsync(SignatureImageFormat.Png, true, true);
+            using Stream results = await pSignPad.GetImageStreamAsync(SignatureImageFormat.Png, true, true);
 
             await BrilelinImagesCalls.BrilelinFullUpload(BrilelinImagesCalls.ToByteArray(results), pImageItem);
         }
@@ -182,7 +183,7 @@ namespace ValroNia.Pages
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinPopUpTitle = "Items left blank";
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinMessageText = "Signature is Missing";
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinButtonCount = 1;
-                MainGrid.BrilelinMessageBoxOnPage.BrilelinBtnClickEvent += ReturnFromMessage;
+                MainGrid.BrilelinMessageBoxOnPage.BrilelinBtnClickEvent = ReturnFromMessage;
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinButton1Text = "OK";
                 MainGrid.BrilelinMessageBoxOnPage.BrilelinPopOpen();
                 return "";
