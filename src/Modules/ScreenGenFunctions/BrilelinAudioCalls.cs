@@ -57,6 +57,10 @@ namespace ValroNia.Modules.ScreenGenFunctions
             {
                 return false;
             }
+            finally
+            {
+                s.Dispose();
+            }
         }
     }
 }

@@ -372,7 +372,7 @@ namespace ValroNia.Modules.ScreenGenFunctions
                 byte[] input = null;
 
                 // use open file rather than File.Readxxx because of readonly flags being set.
-                Stream stream = await (await (await FileSystem.Current.GetFolderFromPathAsync(BrilelinGlobals.g_ImageArrayNotAzure[j_x].localdir)).
+                using Stream stream = await (await (await FileSystem.Current.GetFolderFromPathAsync(BrilelinGlobals.g_ImageArrayNotAzure[j_x].localdir)).
                        GetFileAsync(BrilelinGlobals.g_ImageArrayNotAzure[j_x].localfile)).
                        OpenAsync(XamStorage.FileAccess.Read);
                 var memoryStream = new MemoryStream();

@@ -33,11 +33,11 @@ namespace ValroNia.Modules.ScreenGenFunctions
             {
                 BrilelinGlobals.g_fontratio = .90;
             }
-            else if (BrilelinGlobals.g_ScreenHeight > 850 && BrilelinGlobals.g_ScreenHeight < 950)
+            else if (BrilelinGlobals.g_ScreenHeight > 850 && BrilelinGlobals.g_ScreenHeight <= 950)
             {
                 BrilelinGlobals.g_fontratio = .85;
             }
-            else if (BrilelinGlobals.g_ScreenHeight < 850)
+            else if (BrilelinGlobals.g_ScreenHeight >= 750)
             {
                 BrilelinGlobals.g_fontratio = .80;
             }
@@ -59,11 +59,11 @@ namespace ValroNia.Modules.ScreenGenFunctions
             {
                 BrilelinGlobals.g_marginratio = 1.5;
             }
-            else if (BrilelinGlobals.g_ScreenHeight > 850 && BrilelinGlobals.g_ScreenHeight < 950)
+            else if (BrilelinGlobals.g_ScreenHeight > 850 && BrilelinGlobals.g_ScreenHeight <= 950)
             {
                 BrilelinGlobals.g_marginratio = 1.25;
             }
-            else if (BrilelinGlobals.g_ScreenHeight < 850)
+            else if (BrilelinGlobals.g_ScreenHeight >= 750)
             {
                 BrilelinGlobals.g_marginratio = 1.00;
             }
