@@ -727,6 +727,7 @@ namespace ValroNia.Modules.BRILELINControls
                     _EispickerbtnOk.BackgroundColor = Color.CornflowerBlue;
 
                     _EispickerbtnOk.TextColor = Color.White;
+                    _EispickerbtnOk.Clicked -= PickerItemClick;
                     _EispickerbtnOk.Clicked += PickerItemClick;
                     _EispickerbtnOk.Text = "OK";
 
@@ -736,6 +737,7 @@ namespace ValroNia.Modules.BRILELINControls
                     _EispickerbtnCancel.BackgroundColor = Color.CornflowerBlue;
 
                     _EispickerbtnCancel.TextColor = Color.White;
+                    _EispickerbtnCancel.Clicked -= CancelClick;
                     _EispickerbtnCancel.Clicked += CancelClick;
                     _EispickerbtnCancel.Text = "Cancel";
 
@@ -932,7 +934,7 @@ namespace ValroNia.Modules.BRILELINControls
             {
                 pUnit = (pNameLength - 60) / 30;
 
-                if (pUnit == 0)
+                if (pUnit < 2)
                 {
                     pUnit = 2;
                 }

@@ -242,6 +242,8 @@ namespace ValroNia.Modules.BRILELINControls
 
             _datelbl.Text = "";
             _BrilelinDate = "";
+            pcalSelectedDate = DateTime.MinValue;
+            p_cal.SelectedDate = null;
             pPopUp.IsOpen = false;
         }
 
@@ -375,6 +377,12 @@ namespace ValroNia.Modules.BRILELINControls
             get { return _BrilelinDate; }
             set
             {
+                if (value == "")
+                {
+                    this._BrilelinDate = "";
+                    this._datelbl.Text = "";
+                    return;
+                }
                 DateTime _date = Convert.ToDateTime(value);
                 this._BrilelinDate = value;
                 this._datelbl.Text = _date.ToLongDateString();

@@ -199,6 +199,7 @@ namespace ValroNia.Modules.BRILELINControls
         private void TapButEvent(object sender, EventArgs e)
         {
             p_BackGroundgrid.IsVisible = false;
+            _MainPageGrid.Children.Remove(p_BackGroundgrid);
             p_PopUpContent = null;
             p_BackGroundgrid = null;
             var lab = (Label)sender;
@@ -406,7 +407,7 @@ namespace ValroNia.Modules.BRILELINControls
                     {
                         try
                         {
-                            DateTime.Parse(_entry.Text);
+                            DateTime.Parse(TextMask);
                             _entry.TextColor = Color.Default;
                         }
                         catch

@@ -559,6 +559,7 @@ namespace ValroNia.Modules.BRILELINControls
             }
 
             _pickerList = new StackLayout();
+            _BrilelinCurrentButtonSelectedIndex = 0;
             // ************** when no Data List! ****************
             if (_DaldeNexList.Count == 0)
             {
@@ -566,6 +567,7 @@ namespace ValroNia.Modules.BRILELINControls
                 _nolabel.Margin = new Thickness(0, 0, 0, 0);
                 _nolabel.FontSize = 16;
                 _nolabel.Text = _BrilelinPickerNullValue;
+                _nolabel.DaldeNexID = "";
                 _nolabel.HeightRequest = BrilelinListCellHeight(_nolabel.Text);
                 _nolabel.HorizontalTextAlignment = TextAlignment.Center;
                 _nolabel.VerticalTextAlignment = TextAlignment.Center;
@@ -648,12 +650,14 @@ namespace ValroNia.Modules.BRILELINControls
 
                     _EispickerbtnOk.BackgroundColor = Color.CornflowerBlue;
                     _EispickerbtnOk.TextColor = Color.White;
+                    _EispickerbtnOk.Clicked -= PickerItemClick;
                     _EispickerbtnOk.Clicked += PickerItemClick;
                     _EispickerbtnOk.Text = "OK";
                     _EisbtnGrid.Children.Add(_EispickerbtnOk,0,1,0,1);
 
                     _EispickerbtnCancel.BackgroundColor = Color.CornflowerBlue;
                     _EispickerbtnCancel.TextColor = Color.White;
+                    _EispickerbtnCancel.Clicked -= CancelClick;
                     _EispickerbtnCancel.Clicked += CancelClick;
                     _EispickerbtnCancel.Text = "Cancel";
                     _EisbtnGrid.Children.Add(_EispickerbtnCancel,1,2,0,1);
@@ -700,7 +704,7 @@ namespace ValroNia.Modules.BRILELINControls
             else
             {
                 _temp = (_length- 60) / 30;
-                if (_temp == 0) { _temp = 2; }
+                if (_temp < 2) { _temp = 2; }
                 _temp = _temp * 45;
                 _result = _temp;
             }

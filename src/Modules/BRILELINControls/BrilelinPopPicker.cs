@@ -206,6 +206,7 @@ namespace ValroNia.Modules.BRILELINControls
             _BrilelinPopPickerValuestr = picklistlabel.DaldeNexID;
             BrilelinFindSelectItem();
             p_BackGroundgrid.IsVisible = false;
+            _MainPageGrid.Children.Remove(p_BackGroundgrid);
 
             p_PickListGrid = null;
             _scrollview = null;

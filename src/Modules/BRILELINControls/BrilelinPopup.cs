@@ -218,6 +218,7 @@ namespace ValroNia.Modules.BRILELINControls
                     this.BrilelinMiddelPert = 0;
                     this.BrilelinHeadPert = 70;
                     this.BrilelinFooterPert = 30;
+                    this.BrilelinPopUpTitle = popupText;
                     this.BrilelinButtonCount = 1;
                     this.BrilelinButton1Text = "OK";
                     break;

@@ -542,6 +542,7 @@ namespace ValroNia.Modules.BRILELINControls
 
             {
                 _pickerList = new StackLayout();
+                _BrilelinCurrentButtonSelectedIndex = 0;
                
                 if (_DaldeNexList.Count == 0)
                 {
@@ -549,6 +550,7 @@ namespace ValroNia.Modules.BRILELINControls
                     lb_item.Margin = new Thickness(0, 0, 0, 0);
                     lb_item.FontSize = 16;
                     lb_item.Text = _BrilelinPickerNullValue;
+                    lb_item.DaldeNexID = "";
                     lb_item.HeightRequest = BrilelinListCellHeight(lb_item.Text);
                     lb_item.HorizontalTextAlignment =  TextAlignment.Center;
                     lb_item.VerticalTextAlignment =  TextAlignment.Center;
@@ -632,6 +634,7 @@ namespace ValroNia.Modules.BRILELINControls
 
                 _EispickerbtnOk.BackgroundColor = Color.CornflowerBlue;
                 _EispickerbtnOk.TextColor = Color.White;
+                _EispickerbtnOk.Clicked -= PickerItemClick;
                 _EispickerbtnOk.Clicked += PickerItemClick;
                 _EispickerbtnOk.Text = "OK";
 
@@ -639,6 +642,7 @@ namespace ValroNia.Modules.BRILELINControls
 
                 _EispickerbtnCancel.BackgroundColor = Color.CornflowerBlue;
                 _EispickerbtnCancel.TextColor = Color.White;
+                _EispickerbtnCancel.Clicked -= CancelClick;
                 _EispickerbtnCancel.Clicked += CancelClick;
                 _EispickerbtnCancel.Text = "Cancel";
 
@@ -699,7 +703,7 @@ namespace ValroNia.Modules.BRILELINControls
             {
                 lb_calcheight = (lb_strlen - 60) / 30;
 
-                if (lb_calcheight == 0)
+                if (lb_calcheight < 2)
                 {
                     lb_calcheight = 2;
                 }
