@@ -43,6 +43,7 @@ namespace Plugin.Media.Abstractions
     {
         bool IsCameraAvailable { get; }
         bool IsTakePhotoSupported { get; }
+        bool IsPickPhotoSupported { get; }
         Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options, CancellationToken token = default);
         Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null, CancellationToken token = default);
     }
@@ -68,6 +69,7 @@ namespace Plugin.Media
         {
             public bool IsCameraAvailable => HasCamera;
             public bool IsTakePhotoSupported => HasCamera;
+            public bool IsPickPhotoSupported => true;
 
             // The camera stores the shot as <app data>/<Directory>/<Name>, never overwriting an earlier shot.
             // Like the phone's camera screen, it answers later, after the caller's own handler has run on.

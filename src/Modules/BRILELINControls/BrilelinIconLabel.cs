@@ -159,6 +159,7 @@ namespace ValroNia.Modules.BRILELINControls
             set
             {
                 _BrilelinIconSpecialColor = value;
+                SetValue(BrilelinIconSpecialColorProperty, value);
 
             }
         }
@@ -184,6 +185,7 @@ namespace ValroNia.Modules.BRILELINControls
             set
             {
                 _BrilelinMargin = value;
+                _BrilelinImgGrid.Margin = _BrilelinMargin;
             }
         }
         
@@ -239,7 +241,7 @@ namespace ValroNia.Modules.BRILELINControls
 
             set
             {
-                _BrilelinIconDuoString = value;
+                _BrilelinIconDuoString = value ?? "";
                 ResetIcon();
             }
         }

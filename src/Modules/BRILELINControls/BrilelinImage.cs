@@ -271,8 +271,7 @@ namespace ValroNia.Modules.BRILELINControls
             BrilelinRemoveBlobID = "";
             BrilelinBlobID = Guid.NewGuid().ToString();
 
-            var myStream = file.GetStream();
-            BrilelinNativeImageControl.Source = ImageSource.FromStream(() => myStream);
+            BrilelinNativeImageControl.Source = ImageSource.FromStream(() => file.GetStream());
             BrilelinThumbnail = false;
             BrilelinNeedtoSave = true;
             return "PHOTO";
@@ -464,7 +463,7 @@ namespace ValroNia.Modules.BRILELINControls
 
         public string BrilelinSETDataValue
         {
-            get { return this._BrilelinImageChange.ToString(); }
+            get { return this._BrilelinImageChange; }
             set
             {
 

@@ -78,23 +78,25 @@ namespace ValroNia.Modules.BRILELINControls
             var info = new SKImageInfo(200, 200);
             SKData data;
 
-            var surface = SKSurface.Create(info);
+            using var surface = SKSurface.Create(info);
 
-            var paint = new SKPaint
+            using var paint = new SKPaint
 
             {
                 IsAntialias = true,
                 FilterQuality = SKFilterQuality.High
             };
 
-            SKBitmap bitmap = SKBitmap.Decode(pOrginal);
+            using SKBitmap bitmap = SKBitmap.Decode(pOrginal);
             surface.Canvas.DrawBitmap(bitmap, info.Rect, paint);
             surface.Canvas.Flush();
 
-            data = surface.Snapshot().Encode(SKEncodedImageFormat.Png, 100);
+            using SKImage snapshot = surface.Snapshot();
+            data = snapshot.Encode(SKEncodedImageFormat.Png, 100);
 
 
             byte[] p_thumbBvar = data.ToArray();
+            data.Dispose();
 
             IFolder folder = FileSystem.Current.LocalStorage;
 

@@ -72,7 +72,7 @@ namespace ValroNia.Modules.BRILELINControls
 
         private async Task<string> PickerCall()
         {
-            if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
+            if (!CrossMedia.Current.IsPickPhotoSupported)
             {
                 return "NO CAMERA";
             }
