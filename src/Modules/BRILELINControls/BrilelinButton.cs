@@ -496,6 +496,8 @@ namespace ValroNia.Modules.BRILELINControls
             string g_image = this.btn_image?.Source?.ToString();
             if ((g_image == "File: ")||(g_image == null))
             {
+                bool g_repainting = _BrilelinRepaintingHappening;
+                _BrilelinRepaintingHappening = true;
                 p_IconControlGrid = new BrilelinGrid();
                 p_IconInnerGrid = new BrilelinGrid();
                 p_IconControlGrid.BackgroundColor = Color.CornflowerBlue;
@@ -513,6 +515,7 @@ namespace ValroNia.Modules.BRILELINControls
                 p_IconControlGrid.Children.Add(p_IconInnerGrid);
                 this.Content = p_IconControlGrid;
                 BrilelinBackGroundColor = Color.LightGray;
+                _BrilelinRepaintingHappening = g_repainting;
             }
           
         }

@@ -124,6 +124,7 @@ namespace ValroNia.Modules.BRILELINControls
             }
 
             IconChange(_BrilelinCheckValue);
+            SetValue(BrilelinCheckValueProperty, _BrilelinCheckValue);
 
             if (BrilelinChkChange != null)
             {

@@ -99,6 +99,10 @@ namespace ValroNia.Modules.BRILELINControls
                 BrilelinSketchVar = wReturnVALUES.dataSet.Tables[0].Rows[0].ItemArray[0].ToString();
                 SetupPage("LOAD",BrilelinSketchVar);
             }
+            else
+            {
+                SetupPage("LOAD", null);
+            }
         }
         public async void SetupPage(string p_mode, string pSketchVar = null)
         {

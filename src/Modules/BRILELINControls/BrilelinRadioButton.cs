@@ -72,7 +72,7 @@ namespace ValroNia.Modules.BRILELINControls
                 _BrilelinOldData = value;
                
                 _EisisCheck = value;
-                if (value.ToUpper() == "TRUE")
+                if (value?.ToUpper() == "TRUE")
                 {
                     _sfradiobutton.IsChecked = true;
                 }

@@ -107,6 +107,10 @@ namespace ValroNia.Modules.BRILELINControls
         /// </summary>
         private async Task GetAppointmentData()
         {
+            if (p_eisspinner != null)
+            {
+                return;
+            }
             var returndata = new DaldeNexCall();
             var _parameterlist = new List<string>();
             SpinnerView("ON");

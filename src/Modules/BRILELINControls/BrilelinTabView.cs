@@ -158,6 +158,7 @@ namespace ValroNia.Modules.BRILELINControls
             {
                 
 
+                btn.BrilelinBtnClick -= ColorChange;
                 btn.BrilelinBtnClick += ColorChange;
                 _mnuStack.Children.Add(btn);
 
@@ -271,6 +272,11 @@ namespace ValroNia.Modules.BRILELINControls
                         wBtn2.BrilelinTextColor = Color.Gray;
                     }
                 }
+            }
+            else
+            {
+                _SelectedButton = wBtn;
+                _SelectionIndex = _MenubtnCollection.IndexOf(wBtn);
             }
 
             if(BrilelinSelectionChanged != null)
