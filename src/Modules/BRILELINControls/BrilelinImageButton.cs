@@ -339,7 +339,7 @@ namespace ValroNia.Modules.BRILELINControls
 
         public string BrilelinSETDataValue
         {
-            get { return _BrilelinImageChange.ToString(); }
+            get { return _BrilelinImageChange; }
             set
             {
                 _BrilelinImageChange = "LOAD";
