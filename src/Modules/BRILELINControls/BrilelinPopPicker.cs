@@ -212,7 +212,7 @@ namespace ValroNia.Modules.BRILELINControls
             _scrollview = null;
             p_PopUpContent = null;
             p_BackGroundgrid = null;
-            BrilelinPickerChangeAfter(this, null);
+            BrilelinPickerChangeAfter?.Invoke(this, null);
 
         }
 
